@@ -765,7 +765,7 @@ namespace C1.C1PrintDocument
    /// <summary>
         /// Fires when a long operation is in progress.
         /// </summary>
-        event LongOpInProgressHandler LongOpInProgress;
+        event C1.Win.C1ChartBase.LongOpInProgressHandler LongOpInProgress;
     void OnLongOpInProgress(out bool cancel);
         void OnLongOpInProgress();
     }

@@ -200,6 +200,7 @@
 			private bool								initCTpages = false;
 
 		
+#if WIZARD_DATASOURCE_COPY // DataSource, PDWebDataSource and WebDataSource are built from FS4/ChartDesigner/ChartWizardForm3.cs
 			private object DataSource
 			{
 				get 
@@ -207,7 +208,9 @@
 					return m_dataSources[0];
 				}
 			}
+#endif
 			private PropertyDescriptor m_pdWebDataSource = null;
+#if WIZARD_DATASOURCE_COPY
 			private PropertyDescriptor PDWebDataSource
 			{
 				get
@@ -228,6 +231,7 @@
 					PDWebDataSource.SetValue(m_chart, value);
 				}
 			}
+#endif
 
 		
 			private bool HasNode(PropertyPageFlags node)

@@ -1589,7 +1589,7 @@ namespace C1.Win.C1Chart
         }
 
         [RefreshProperties(RefreshProperties.Repaint), LocalizedDescription("Gets or sets the annotation format")]
-        public virtual FormatEnum AnnoFormat
+        public virtual C1.Win.C1ChartBase.AnnotationFormatEnum AnnoFormat
         {
             get
             {
@@ -2037,7 +2037,7 @@ namespace C1.Win.C1Chart
             }
         }
 
-        public CompassEnum Compass2
+        public C1.Win.C1ChartBase.CompassEnum Compass2
         {
             get
             {

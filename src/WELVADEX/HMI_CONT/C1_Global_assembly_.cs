@@ -9,3 +9,5 @@ using System.Runtime.CompilerServices;
 [assembly: AssemblyTrademark("Componentes Ralrilio")]
 [assembly: AssemblyCulture("")]
 [assembly: AssemblyVersion("1.0.2137.19454")]
+[assembly: AssemblyFileVersion("1.0.2137.19454")]
+[assembly: InternalsVisibleTo("C1.Win.C1Chart.Tests")]

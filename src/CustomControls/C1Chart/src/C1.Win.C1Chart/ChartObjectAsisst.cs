@@ -266,7 +266,7 @@ namespace C1.Win.C1Chart
 					g.SetClip(oldClip, CombineMode.Replace);
 					gp.Dispose();
 				}
-				else if (m_ChartStyle.Border.BorderStyle != BorderStyleEnum.None)
+				else if (m_ChartStyle.Border.BorderStyle != C1.Win.C1ChartBase.BorderStyleEnum.None)
 				{
 					plotArea.Inflate(1, 1);
 					plotArea = my_fixBackboard(g, plotArea);
