@@ -22,7 +22,7 @@ namespace C1.Win.C1Chart
 	[ToolboxBitmap(typeof(C1.Win.C1Chart.C1Chart)), ToolboxItem(true),  
 	Designer(typeof(ChartDesigner)),
 	LicenseProvider(typeof(ProviderInfo))]
-	public class C1Chart : C1.Win.C1ChartBase.baseChart
+	public class C1Chart : C1.Win.C1ChartBase.baseChart, iNotifyChanges
 	{
 		#region C1Chart class fields
 
@@ -46,7 +46,7 @@ namespace C1.Win.C1Chart
 		public event EventHandler DataSourceChanged;
 
 		internal C1.Win.C1Chart.ChartWizard						wizard = null;
-		protected internal object								m_webChart = null;
+		protected internal IComponent							m_webChart = null;
 		internal bool											isCustomized = false;
 		internal bool											isLoading = false;  // determines whether we want to retain the data source when reset
 		private System.Reflection.Assembly						callingAssembly = System.Reflection.Assembly.GetCallingAssembly();
@@ -115,9 +115,9 @@ namespace C1.Win.C1Chart
 			if (m_chartarea != null)
 			{
 				AxisChartArea area = m_chartarea as AxisChartArea;
-				area.AxisX.ScrollBarControl.Detach();
-				area.AxisY.ScrollBarControl.Detach();
-				area.AxisY2.ScrollBarControl.Detach();
+				area.AxisX.ScrollBar.Deactivate();
+				area.AxisY.ScrollBar.Deactivate();
+				area.AxisY2.ScrollBar.Deactivate();
 			}
 			m_chartarea = new AxisChartArea(m_areaStyle, this);
 
@@ -176,6 +176,20 @@ namespace C1.Win.C1Chart
 			get
 			{ return (AxisChartArea)base.ChartArea; }
 		}
+
+		/// <summary>
+		/// Gets the chart as the target of change notifications of its parts.
+		/// </summary>
+		internal iNotifyChanges VP
+		{
+			get { return this; }
+		}
+
+		void iNotifyChanges.NotifyChanges()
+		{
+			IsDirty = true;
+			Invalidate();
+		}
 		#endregion
 
 		#region C1Chart methods overrides
@@ -194,6 +208,23 @@ namespace C1.Win.C1Chart
 			ResumeLayout();
 		}
 
+		/// <summary>
+		/// Suspends repainting and ChartChanged notifications while the wizard applies its settings.
+		/// </summary>
+		internal void RemoveUpdateHandles()
+		{
+			BeginSuspend();
+		}
+
+		/// <summary>
+		/// Resumes repainting and ChartChanged notifications; repaints and notifies once if the settings changed.
+		/// </summary>
+		/// <param name="changed">Whether the wizard changed the chart.</param>
+		internal void AddUpdateHandles(bool changed)
+		{
+			EndSuspend(changed);
+		}
+
 		internal virtual C1.Win.C1ChartBase.baseStyleContext StyleContext
 		{
 			get { return m_styles; }
@@ -201,7 +232,7 @@ namespace C1.Win.C1Chart
 			{
 				m_styles = value;
 				m_ctrlStyle.StyleChanged -= new C1.Win.C1ChartBase.baseChartStyleEventHandler(this.OnStyleChanged);
-				m_ctrlStyle.SetParentStyle(m_styles.GetStyle("Control"));
+				m_ctrlStyle.ReplaceStyle(m_styles.GetStyle("Control"));
 				m_ctrlStyle.StyleChanged += new C1.Win.C1ChartBase.baseChartStyleEventHandler(this.OnStyleChanged);
 				// new context for chartarea, headers, ..
 				m_chartarea.replaceContext( m_ctrlStyle );
@@ -778,20 +809,20 @@ namespace C1.Win.C1Chart
 			if (!e.Cancel)
 			{
 				this.Repaint = false;
-				if (ChartArea.AxisX.ScrollBar.IsVisible)
-					ChartArea.AxisX.ScrollBar.ApplyTransform(e);
+				if (ChartArea.AxisX.ScrollBar.IsActive)
+					ChartArea.AxisX.ScrollBar.UpdateFromTransform(e);
 				else
-					ChartArea.coreArea.AxisX.SetMinMax(e.MinX, e.MaxX);
+					ChartArea.coreArea.AxisX.SetRange(e.MinX, e.MaxX);
 
-				if (ChartArea.AxisY.ScrollBar.IsVisible)
-					ChartArea.AxisY.ScrollBar.ApplyTransform(e);
+				if (ChartArea.AxisY.ScrollBar.IsActive)
+					ChartArea.AxisY.ScrollBar.UpdateFromTransform(e);
 				else
-					ChartArea.coreArea.AxisY.SetMinMax(e.MinY, e.MaxY);
+					ChartArea.coreArea.AxisY.SetRange(e.MinY, e.MaxY);
 
-				if (ChartArea.AxisY2.ScrollBar.IsVisible)
-					ChartArea.AxisY2.ScrollBar.ApplyTransform(e);
+				if (ChartArea.AxisY2.ScrollBar.IsActive)
+					ChartArea.AxisY2.ScrollBar.UpdateFromTransform(e);
 				else
-					ChartArea.coreArea.AxisY2.SetMinMax(e.MinY2, e.MaxY2);
+					ChartArea.coreArea.AxisY2.SetRange(e.MinY2, e.MaxY2);
 
 				this.Repaint = true;
 			}
@@ -1071,7 +1102,7 @@ namespace C1.Win.C1Chart
 			{
 				ThemeScrollBarPainter.DetectThemes();
 				if (themePainter != null)
-					themePainter.OnThemeChanged();
+					themePainter.FreeThemeHandles();
 			}
 			base.WndProc(ref m); // Perform default processing
 		}

@@ -161,6 +161,46 @@ namespace C1.Win.C1Chart
 	}
 
 	/// <summary>
+	/// Side of the chart area an axis is placed on; the public face of C1.Win.C1ChartBase.CompassEnum.
+	/// </summary>
+	public enum CompassEnum
+	{
+		North,
+		South,
+		East,
+		West
+	}
+
+	/// <summary>
+	/// Format of the axis annotation; the public face of C1.Win.C1ChartBase.AnnotationFormatEnum.
+	/// </summary>
+	public enum FormatEnum
+	{
+		NumericManual,
+		NumericCurrency,
+		NumericGeneral,
+		NumericExponential,
+		NumericPercentage,
+		NumericRoundtrip,
+		NumericHexadecimal,
+		DateManual,
+		DateShort,
+		DateLong,
+		DateFullShortTime,
+		DateFull,
+		DateGeneralShortTime,
+		DateGeneral,
+		DateMonth,
+		DateRFC1123,
+		DateSortable,
+		DateShortTime,
+		DateLongTime,
+		DateUniversalSortable,
+		DateUniversal,
+		DateYear
+	}
+
+	/// <summary>
 	/// Placement of the tick labels of an axis.
 	/// </summary>
 	public enum TickLabelsEnum
@@ -218,12 +258,12 @@ namespace C1.Win.C1Chart
 	internal enum ChartOptionEnum
 	{
 		none,
-		less,
 		greater,
-		pageless,
-		pagegreater,
+		less,
+		scale,
 		scrollbox,
-		scale
+		pageless,
+		pagegreater
 	}
 
 	/// <summary>
@@ -346,16 +386,6 @@ namespace C1.Win.C1Chart
 	{
 		Diameter,
 		Area
-	}
-
-	/// <summary>
-	/// The order in which the chart groups are drawn.
-	/// </summary>
-	public enum DrawingOrderEnum
-	{
-		PrimaryOverSecondary,
-		Back,
-		DrawXY
 	}
 
 	/// <summary>
@@ -554,7 +584,7 @@ namespace C1.Win.C1Chart
 	/// <summary>
 	/// Represents the method that calculates the value of a function.
 	/// </summary>
-	public delegate void CalculateFunctionEventHandler(object sender, EventArgs e);
+	public delegate void CalculateFunctionEventHandler(object sender, CalculateFunctionEventArgs e);
 
 	/// <summary>
 	/// Implemented by the objects that tell their owner of a change.

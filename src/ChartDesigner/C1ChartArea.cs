@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing.Design;
+using C1.Win.C1ChartBase;
 
 
 namespace C1.Win.C1Chart

@@ -1,5 +1,6 @@
 using C1.Util.Localization;
 using C1.Win.C1Chart;
+using C1.Win.C1ChartBase;
 using System.Windows.Forms;
 namespace C1.Win.C1Chart.Designer
 {

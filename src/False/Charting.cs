@@ -81,11 +81,11 @@ namespace C1.Win.C1Chart
         GraphicsState gs = g.Save();
         bool use3D = false;
         PieSliceLayoutCollection topsToDraw = null;
-        use3D = RenderContext.view3D.Use3D && Group.Use3D;
+        use3D = RenderContext.view3D.HasDepthEffect && Group.Use3D;
         if ( use3D )
         {
           topsToDraw = new PieSliceLayoutCollection();
-          RenderContext.view3D.CalcSurfaceBallpark();
+          RenderContext.view3D.ClampElevation();
         }
 
         Rectangle r = RenderContext._rect;
@@ -205,7 +205,7 @@ namespace C1.Win.C1Chart
                   double beginAngle = startAngle - this.PieListStart;
                   Rectangle pRect = aPieRect;
 
-                  PointStyle ps = cData.PointStylesList.Get( seriesIndex, p );
+                  PointStyle ps = cData.PointStylesList.FindPointStyle( seriesIndex, p );
                   int offset = ( ps != null ) ? ps.Offset : cds.Offset;
 
                   float height;
@@ -336,7 +336,7 @@ namespace C1.Win.C1Chart
 
               if ( !pdd.originalColor.IsEmpty )
               {
-                Color c = RenderContext.view3D.CalcColor( pdd.originalColor, BinaryChoiceEnum.First );
+                Color c = RenderContext.view3D.GetShadedColor( pdd.originalColor, BinaryChoiceEnum.First );
                 pdd.SetFillColor( c );
                 if ( !IsOutline && pdd.pen != null )
                   pdd.pen.Color = c;
@@ -670,7 +670,7 @@ namespace C1.Win.C1Chart
 
         ChartAxis axisX = Plot.AxisX;
         ChartAxis axisY;
-        if ( Group.DrawingOrder == DrawingOrderEnum.PrimaryOverSecondary )
+        if ( Group.DrawingOrder == 0 )
           axisY = Plot.AxisY;
         else
           axisY = Plot.AxisY2;
@@ -685,11 +685,11 @@ namespace C1.Win.C1Chart
         double yOrigin = axisY.PixelOrigin;
 
         plotCache.SetTransform( IsHorizontal, xScale, yScale, xOrigin, yOrigin );
-        cData.FunctionsList.Draw( g, false );
+        cData.FunctionsList.DrawByPlotMode( g, false );
 
         if ( nSeries > 0 )
         {
-          cData.TrendsList.Draw( g, Group, false );
+          cData.TrendsList.DrawFiltered( g, Group, false );
           ChartMatrix mpi = CreateMappingWithOffset( xScale, yScale, xOrigin, yOrigin );
           Pen ePen = new Pen( ForeColor );
           SolidBrush sbrush = new SolidBrush( Color.Empty );
@@ -708,7 +708,7 @@ namespace C1.Win.C1Chart
           double barWidth = nominalWidth;
 
           //if ClusteredSeries have dummynode (2d) pts will be thinner but no gap
-          bool use3D = RenderContext.view3D.Use3D && Group.Use3D;
+          bool use3D = RenderContext.view3D.HasDepthEffect && Group.Use3D;
           float fGapf = 0.0f;
           if ( !use3D )
             fGapf = this.BarOverlapInternal;
@@ -729,8 +729,8 @@ namespace C1.Win.C1Chart
             else
               plotCache.Polys3D.Clear();
 
-            userReversedOrg = RenderContext.view3D.reversedStackGroup;
-            userReversedSeries3D = RenderContext.view3D.IsSeriesReversed( axisY );
+            userReversedOrg = RenderContext.view3D.IsDepthFlipped;
+            userReversedSeries3D = RenderContext.view3D.IsAxisReversed( axisY );
           }
 
           for ( int g1 = 0; g1 < nBarGroups; g1++ )
@@ -848,7 +848,7 @@ namespace C1.Win.C1Chart
 
                 if ( anyDisplayed )
                 {
-                  PointStyle ps = cData.PointStylesList.Get( bArray[g2].SeriesIndex, bArray[g2].PointIndex );
+                  PointStyle ps = cData.PointStylesList.FindPointStyle( bArray[g2].SeriesIndex, bArray[g2].PointIndex );
                   if ( ps != null )
                     sbrush.Color = ps.LineStyle.Color;
                   else
@@ -897,12 +897,12 @@ namespace C1.Win.C1Chart
                   if ( use3D && boundRect.Width > 0 && boundRect.Height > 0 )
                   {
                     int index = RenderContext.plot3DCount;
-                    int boxCnt = RenderContext.view3D.BoxCount;
+                    int boxCnt = RenderContext.view3D.Group3DCount;
                     int boxNum = boxCnt - index - 1;
 
-                    boundRect.Offset( boxNum * RenderContext.view3D.boxOffsetX, boxNum * RenderContext.view3D.boxOffsetY );
+                    boundRect.Offset( boxNum * RenderContext.view3D.GroupOffsetX, boxNum * RenderContext.view3D.GroupOffsetY );
 
-                    PolygonElement[] polys = RenderContext.view3D.CreateBoxPolygons( g, ePen, sbrush, boundRect, firstPoly );
+                    PolygonElement[] polys = RenderContext.view3D.BuildFacePolygons( g, ePen, sbrush, boundRect, firstPoly );
                     polys[0].anchorX = bArray[g2].SeriesIndex;
                     polys[0].anchorY = bArray[g2].PointIndex;
                     if ( polys.Length == 2 )
@@ -935,8 +935,8 @@ namespace C1.Win.C1Chart
           plotCache.SetTransform( IsHorizontal, axisX.PixelScale, axisY.PixelScale, axisX.PixelOrigin, axisY.PixelOrigin );
         }
 
-        cData.TrendsList.Draw( g, Group, true );
-        cData.FunctionsList.Draw( g, true );
+        cData.TrendsList.DrawFiltered( g, Group, true );
+        cData.FunctionsList.DrawByPlotMode( g, true );
         g.Restore( gs );
       }
     }//end of RenderFrame

@@ -48,12 +48,12 @@ namespace C1.Win.C1Chart {
             set { plotAreaCore.Style.BackColor = value; }
         }
       public bool ShouldSerializeBackColor() {
-        return plotAreaCore.Style.IsBackColorSet();
+        return plotAreaCore.Style.HasBackColorAttribute();
       }
 
       
       public void ResetBackColor() {
-        plotAreaCore.Style.ResetBackColorValue();
+        plotAreaCore.Style.ClearBackColorAttribute();
       }
       [RefreshProperties(System.ComponentModel.RefreshProperties.Repaint)]
       [C1.Util.Localization.LocalizedDescription("Gets or sets the forecolor of the PlotArea.  Inherits from the ChartArea.")]
@@ -66,12 +66,12 @@ namespace C1.Win.C1Chart {
         }
       }
       public bool ShouldSerializeForeColor() {
-        return plotAreaCore.Style.IsForeColorSet();
+        return plotAreaCore.Style.HasForeColorAttribute();
       }
 
       
       public void ResetForeColor() {
-        plotAreaCore.Style.ResetForeColorValue();
+        plotAreaCore.Style.ClearForeColorAttribute();
         plotAreaCore.Style.Border.Color = plotAreaCore.Style.ForeColor;
       }
       [RefreshProperties(System.ComponentModel.RefreshProperties.Repaint)]
@@ -82,11 +82,11 @@ namespace C1.Win.C1Chart {
             set { plotAreaCore.Style.Opaque = value; }
         }
       public bool ShouldSerializeOpaque() {
-        return plotAreaCore.Style.IsOpaqueSet();
+        return plotAreaCore.Style.HasOpaqueAttribute();
       }
       
       public void ResetOpaque() {
-        plotAreaCore.Style.ResetOpaqueValue();
+        plotAreaCore.Style.ClearOpaqueAttribute();
       }
       [C1.Util.Localization.LocalizedDescription("Gets or sets the whether the PlotArea is enclosed in a box (solid border)")]
       [DesignerSerializationVisibility(System.ComponentModel.DesignerSerializationVisibility.Hidden)]
@@ -402,11 +402,11 @@ namespace C1.Win.C1Chart {
       }
       
       public bool ShouldSerializeStyle() {
-        return this.coreArea.Style.IsModified();
+        return this.coreArea.Style.HasAnyAttributes();
       }
       
       public void ResetStyle() {
-        this.coreArea.Style.ResetModified();
+        this.coreArea.Style.ClearAllAttributes();
       }
       [RefreshProperties(System.ComponentModel.RefreshProperties.Repaint), DefaultValue(true), System.Xml.Serialization.XmlAttribute()]
       [C1.Util.Localization.LocalizedDescription("Gets or sets the ChartArea visibility")]
@@ -428,6 +428,12 @@ namespace C1.Win.C1Chart {
     }
 
     internal class HatchStyleEditor : C1.Win.C1ChartBase.HatchStyleEditor {
+    }
+
+    /// <summary>
+    /// Type converter of the PlotArea: expands its properties and does not convert it to or from a string.
+    /// </summary>
+    internal class PlotAreaTypeConverter : C1.Win.C1ChartBase.c1ChartTypeConverter {
     }
 
 }

@@ -123,8 +123,8 @@ namespace C1.Win.C1Chart
 
 								if (!xaxis.IsDegrees)
 								{
-									sa = xaxis.CircularInfo.OtoP(sa);
-									sw = xaxis.CircularInfo.OtoP(sw);
+									sa = xaxis.CircularInfo.RadiansToDegrees(sa);
+									sw = xaxis.CircularInfo.RadiansToDegrees(sw);
 								}
 
 								double rr = 0;
@@ -170,7 +170,7 @@ namespace C1.Win.C1Chart
 									path.AddArc(b.ToRectangleF(), (float)(mul * sa), (float)(mul * sw));
 
 									sa += sw;
-									double ea = xaxis.CircularInfo.PtoO(sa);
+									double ea = xaxis.CircularInfo.DegreesToRadians(sa);
 
 									double xto = rr * Math.Cos(ea);
 									double yto = mul * rr * Math.Sin(ea);
@@ -309,7 +309,7 @@ namespace C1.Win.C1Chart
 								}
 								else
 								{
-									pen = series2.LineStyle.GetPen();
+									pen = series2.LineStyle.CreatePen();
 								}
 
 								SymbolRenderer draw = null;
@@ -341,7 +341,7 @@ namespace C1.Win.C1Chart
 
 									bool excludeHoles = eHoleMap.ExcludeHoles;
 
-									stacked.MergeCoords(eHoleMap[0], false, eHoleMap.GetFlags(0));
+									stacked.decompose(eHoleMap[0], false, eHoleMap.GetFlags(0));
 
 									eHoleMap = new HoleFilteredPoints(d.Hole, stacked.Points);
 
@@ -486,7 +486,7 @@ namespace C1.Win.C1Chart
 											{
 												if (!unused[idx])
 												{
-													PointStyle ps2 = x2 != null ? d.PointStylesList.GetPointStyle(d.SeriesList.GetIndex(series2), x2[pidx]) : null;
+													PointStyle ps2 = x2 != null ? d.PointStylesList.FindPointStyle(d.SeriesList.IndexOfSeries(series2), x2[pidx]) : null;
 
 													if (ps2 != null)
 													{
@@ -666,7 +666,7 @@ namespace C1.Win.C1Chart
 								}
 								else
 								{
-									pen = series2.LineStyle.GetNonAutomaticPen(true);
+									pen = series2.LineStyle.BuildPen(true);
 								}
 
 								Brush b = null;
@@ -809,7 +809,7 @@ namespace C1.Win.C1Chart
 
 									if (cache.AreaPoints != null)
 									{
-										cache.AreaPoints.Add(new SeriesRenderer2.PointSetInfo(this.Group.ChartData.SeriesList.GetIndex(series2), ridx, points, false));
+										cache.AreaPoints.Add(new SeriesRenderer2.PointSetInfo(this.Group.ChartData.SeriesList.IndexOfSeries(series2), ridx, points, false));
 									}
 
 									ridx++;
@@ -898,7 +898,7 @@ namespace C1.Win.C1Chart
 										{
 											if (!unused[pidx])
 											{
-												PointStyle ps2 = x2 != null ? d.PointStylesList.GetPointStyle(series, x2[pidx]) : null;
+												PointStyle ps2 = x2 != null ? d.PointStylesList.FindPointStyle(series, x2[pidx]) : null;
 
 												if (ps2 != null)
 												{
@@ -942,7 +942,7 @@ namespace C1.Win.C1Chart
 
 												if (!firstp)
 												{
-													PointStyle ps2 = drawStyles ? d.PointStylesList.GetPointStyle(series, 0) : null;
+													PointStyle ps2 = drawStyles ? d.PointStylesList.FindPointStyle(series, 0) : null;
 
 													if (ps2 != null)
 													{
@@ -956,7 +956,7 @@ namespace C1.Win.C1Chart
 
 												if (!lastpr)
 												{
-													PointStyle ps2 = drawStyles ? d.PointStylesList.GetPointStyle(series, pts - 1) : null;
+													PointStyle ps2 = drawStyles ? d.PointStylesList.FindPointStyle(series, pts - 1) : null;
 
 													if (ps2 != null)
 													{

@@ -133,11 +133,11 @@ namespace C1.Win.C1Chart
 										return null;
 									}}
 		
-		private ChartAxis AxisX {get { return (_ds != null) ? _ds._group._chart.AxisSet.AxisX : null;} }
+		private ChartAxis AxisX {get { return (_ds != null) ? _ds._group._chart.InternalChartArea.AxisX : null;} }
 		private ChartAxis AxisY {get 
 							 {
-								 return (_ds != null) ? (_ds._group.DrawingOrder == 0 ? _ds._group._chart.AxisSet.AxisY : 
-															_ds._group._chart.AxisSet.AxisY2) : null;
+								 return (_ds != null) ? (_ds._group.DrawingOrder == 0 ? _ds._group._chart.InternalChartArea.AxisY : 
+															_ds._group._chart.InternalChartArea.AxisY2) : null;
 							 } }
 		/// <summary>
 		/// Default constructor.
@@ -158,7 +158,7 @@ namespace C1.Win.C1Chart
 			Color cc = Color.Empty;
 			if (_ds.LineStyle.Pattern != LinePatternEnum.None)
 				cc = _ds.LineStyle.Color;
-			else if (_ds.SymbolStyle.Shape != SymbolShapeEnum.None)
+			else if (_ds.SymbolStyle.Shape != C1.Win.C1ChartBase.SymbolShapeEnum.None)
 				cc = _ds.SymbolStyle.Color;
 
 			if (!cc.IsEmpty && cc != Color.Transparent)
@@ -372,8 +372,8 @@ namespace C1.Win.C1Chart
 							}
 							double curr = minx;
 
-							double miny = cg._chart.AxisSet.AxisY.Minimum;
-							double maxy = cg._chart.AxisSet.AxisY.Maximum;
+							double miny = cg._chart.InternalChartArea.AxisY.Minimum;
+							double maxy = cg._chart.InternalChartArea.AxisY.Maximum;
 
 							for (int i = 0; i < NPOINTS; i++)
 							{
@@ -389,7 +389,7 @@ namespace C1.Win.C1Chart
 								
 								ConvertPoint(cg, ref pts[i], curr, cy);
 							}
-							ownClipping = GeometryUtils.IsRangeTooLarge(minx, miny, maxx, maxy, cg._chart.AxisSet.AxisX, cg._chart.AxisSet.AxisY);
+							ownClipping = GeometryUtils.IsRangeTooLarge(minx, miny, maxx, maxy, cg._chart.InternalChartArea.AxisX, cg._chart.InternalChartArea.AxisY);
 							return pts;
 						}
 					}
@@ -424,12 +424,12 @@ namespace C1.Win.C1Chart
 			if (pts != null)
 			{
 				Pen pen = new Pen(_lstyle.Color, (float)_lstyle.Thickness);
-				pen.DashStyle = _lstyle.Pattern;
+				pen.DashStyle = (DashStyle)_lstyle.Pattern;
 				pen.LineJoin = LineJoin.Round;
 				
 				if (ownClipping) 
 				{
-					Array sliced_pts = GeometryUtils.ClipPolyline(cg._chart.ChartArea.Layout.PlotArea._rect, pts);
+					Array sliced_pts = GeometryUtils.ClipPolyline(cg._chart.InternalChartArea.PlotArea._rect, pts);
 					if (sliced_pts != null) 
 					{
 						for (int i = 0; i < sliced_pts.Length; i++) 

@@ -46,7 +46,7 @@ namespace C1.Win.C1Chart
                 // axis
                 ChartAxis ax = Plot.AxisX;
                 ChartAxis ay;
-                if (Group.DrawingOrder == DrawingOrderEnum.DrawXY)
+                if (Group.DrawingOrder == 0)
                 {
                     ay = Plot.AxisY;
                 }
@@ -69,7 +69,7 @@ namespace C1.Win.C1Chart
                 cache.SetTransform(IsHorizontal, xMin, yMin, xMax, yMax);
 
                 // draw related functions
-                data.FunctionsList.E0(g, false);
+                data.FunctionsList.DrawByPlotMode(g, false);
 
                 // draw data
                 if (sCount > 0)
@@ -77,7 +77,7 @@ namespace C1.Win.C1Chart
                     bool bCategoryLables = (Group.Gantt.AxisLabelsSource == AxisLabelsSourceEnum.XValues);
 
                     // draw trends
-                    data.TrendsList.FP(g, Group, false);
+                    data.TrendsList.DrawFiltered(g, Group, false);
 
                     // transformation
                     ChartMatrix trans = CreateMappingWithOffset(xMin, yMin, xMax, yMax);
@@ -91,7 +91,7 @@ namespace C1.Win.C1Chart
                     double width = BarWidth;
 
                     // enable 3d
-                    bool bUse3D = RenderContext.view3D.bfl && Group.Use3D;
+                    bool bUse3D = RenderContext.view3D.HasDepthEffect && Group.Use3D;
                     bool bIsXLogScale = ax.UsesBoldMarkers;
                     bool bIsYLogScale = ay.UsesBoldMarkers;
                     bool bIsReverseSeries = false;
@@ -103,10 +103,10 @@ namespace C1.Win.C1Chart
                         else cache.Polys3D.Clear();
 
                         // 3d props
-                        bReverseRender = RenderContext.view3D.bfm;
+                        bReverseRender = RenderContext.view3D.IsDepthFlipped;
 
                         // check reverse series
-                        bIsReverseSeries = RenderContext.view3D.TJ(ay);
+                        bIsReverseSeries = RenderContext.view3D.IsAxisReversed(ay);
                     }
 
                     // sort
@@ -145,7 +145,7 @@ namespace C1.Win.C1Chart
 
                         // sort
                         sortedRow.Clear();
-                        int len = series.m_cpdata.bco;
+                        int len = series.m_cpdata.Count;
                         for (int j = 0; j < len; j++)
                         {
                             double[] yval = series.m_cpdata[j];
@@ -246,10 +246,10 @@ namespace C1.Win.C1Chart
                             if (bUse3D && rectF.Width > 0 && rectF.Height > 0)
                             {
                                 int si = RenderContext.plot3DCount;
-                                int depth = RenderContext.view3D.bfr;
+                                int depth = RenderContext.view3D.Group3DCount;
                                 int di = depth - si - 1;
-                                rectF.Offset(di * RenderContext.view3D.bfp, di * RenderContext.view3D.bfq);
-                                PolygonElement[] ent = RenderContext.view3D.TO(g, pen, brush, rectF, true);
+                                rectF.Offset(di * RenderContext.view3D.GroupOffsetX, di * RenderContext.view3D.GroupOffsetY);
+                                PolygonElement[] ent = RenderContext.view3D.BuildFacePolygons(g, pen, brush, rectF, true);
 
                                 // set series index for hittest
                                 ent[0].anchorX = ii;
@@ -344,7 +344,7 @@ namespace C1.Win.C1Chart
                 }
 
                 // draw related functions
-                data.FunctionsList.E0(g, true);
+                data.FunctionsList.DrawByPlotMode(g, true);
             }
         }
 

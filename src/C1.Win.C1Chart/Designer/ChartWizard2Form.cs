@@ -272,7 +272,7 @@
 						try
 						{
 
-							TypeConverter.StandardValuesCollection sv = this.PDWebDataSource.Converter.GetStandardValues(new DesignerContext(chart.m_webChart));
+							TypeConverter.StandardValuesCollection sv = this.PDWebDataSource.Converter.GetStandardValues(new DesignerContext((IComponent)chart.m_webChart));
 							if (sv != null && sv.Count > 0)
 							{
 								m_dataSources = new object[sv.Count + 1];

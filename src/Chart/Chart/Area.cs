@@ -316,6 +316,16 @@ namespace C1.Win.C1Chart
 				return r.Height * 95 / 100;
 		}
 
+		// Fixes the width (vertical axis) or height (horizontal axis) the axis takes in the layout;
+		// -1 lets the axis size itself.
+		private void AxisSetWidthOrHeight(ChartAxis axis, int size)
+		{
+			if (axis.IsVertical)
+				axis.m_sizeDefault.Width = size;
+			else
+				axis.m_sizeDefault.Height = size;
+		}
+
 		private bool EnforceMinimumAxisYDist(System.Drawing.Graphics g, Rectangle rect)
 		{			
 			bool adjusted = false;
@@ -422,7 +432,7 @@ namespace C1.Win.C1Chart
 				int y2Width = int.MinValue;
 				int xWidth = int.MinValue;
 
-				PlotAreaView.view3D.TK();
+				PlotAreaView.view3D.ResetOffsets();
 
 				// Axis widths must be reset here before looping so that default dimensions 
 				// are not set while looping which causes multiple resizings of plot rect.
@@ -667,7 +677,7 @@ namespace C1.Win.C1Chart
 				} while (loopCounter > 0);
 
 				mPlotArea.AutoPosition(g, rAreaInner);
-				PlotAreaView.view3D.TL();
+				PlotAreaView.view3D.Layout();
 
 				mAxisX.AdjustForView3D();
 				mAxisY.AdjustForView3D();
@@ -781,7 +791,7 @@ namespace C1.Win.C1Chart
 				this.m_visible = value.Visible;
 				this.PlotArea.SetVisible(value.PlotVisible);
 				this.mInverted = value.Inverted;
-				this.PlotArea.view3D.TU(value.Depth, value.Elevation, value.Rotation);
+				this.PlotArea.view3D.SetAngles(value.Depth, value.Elevation, value.Rotation);
 				this.m_margin.fromOther(value.Margin);
 			}
 		}
@@ -809,6 +819,28 @@ namespace C1.Win.C1Chart
 		private int mRotation;
 		private int mDepth;
 		private baseChartMargin mMargin;
+
+		public AreaSerializer()
+		{
+			mLocation = new Point(-1, -1);
+			mSize = new Size(-1, -1);
+			mVisible = true;
+			mPlotVisible = true;
+			mMargin = new baseChartMargin();
+		}
+
+		internal AreaSerializer(AxisChartArea area)
+		{
+			mLocation = area.LocationDefault;
+			mSize = area.SizeDefault;
+			mVisible = area.Visible;
+			mPlotVisible = area.PlotArea.Visible;
+			mInverted = area.Inverted;
+			mDepth = area.PlotArea.view3D.Depth;
+			mElevation = area.PlotArea.view3D.Elevation;
+			mRotation = area.PlotArea.view3D.Rotation;
+			mMargin = area.Margins;
+		}
 
 		[XmlAttribute]
 		public Point LocationDefault

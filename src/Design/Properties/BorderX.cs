@@ -117,8 +117,8 @@ namespace C1.Win.C1Chart
 		[LocalizedDescription("Gets or sets the radius of rounding for all corners of rectangle.")]
 		public int All
 		{
-			get{return bcs.Border.AllRad;}
-			set{bcs.Border.AllRad = value;}
+			get{return bcs.Border.CornerRadius;}
+			set{bcs.Border.CornerRadius = value;}
 		}
 
 		/// <summary>
@@ -128,8 +128,8 @@ namespace C1.Win.C1Chart
 		[LocalizedDescription("Gets or sets the radius of rounding for left top corner of rectangle.")]
 		public int LeftTop
 		{
-			get{return bcs.Border.LTRad;}
-			set{bcs.Border.LTRad = value;}
+			get{return bcs.Border.TopLeftRadius;}
+			set{bcs.Border.TopLeftRadius = value;}
 		}
 
 		/// <summary>
@@ -139,8 +139,8 @@ namespace C1.Win.C1Chart
 		[LocalizedDescription("Gets or sets the radius of rounding for left bottom corner of rectangle.")]
 		public int LeftBottom
 		{
-			get{return bcs.Border.LBRad;}
-			set{bcs.Border.LBRad = value;}
+			get{return bcs.Border.BottomLeftRadius;}
+			set{bcs.Border.BottomLeftRadius = value;}
 		}
 
 		/// <summary>
@@ -150,8 +150,8 @@ namespace C1.Win.C1Chart
 		[LocalizedDescription("Gets or sets the radius of rounding for right top corner of rectangle.")]
 		public int RightTop
 		{
-			get{return bcs.Border.RTRad;}
-			set{bcs.Border.RTRad = value;}
+			get{return bcs.Border.TopRightRadius;}
+			set{bcs.Border.TopRightRadius = value;}
 		}
 
 		/// <summary>
@@ -161,8 +161,8 @@ namespace C1.Win.C1Chart
 		[LocalizedDescription("Gets or sets the radius of rounding for right bottom corner of rectangle.")]
 		public int RightBottom
 		{
-			get{return bcs.Border.RBRad;}
-			set{bcs.Border.RBRad = value;}
+			get{return bcs.Border.BottomRightRadius;}
+			set{bcs.Border.BottomRightRadius = value;}
 		}
 
 		/// <summary>

@@ -60,7 +60,7 @@ namespace C1.Win.C1Chart.Designer
 					{
 						string dataSource = WebDataSource as string;
 
-						return System.Web.UI.Design.DesignTimeData.GetSelectedDataSource(this.m_originalChart.m_webChart, dataSource);
+						return System.Web.UI.Design.DesignTimeData.GetSelectedDataSource((IComponent)this.m_originalChart.m_webChart, dataSource);
 					}
 					catch
 					{

@@ -1000,6 +1000,22 @@ namespace C1.Win.C1Chart
             }
         }
 
+        /// <summary>
+        /// Recomputes the axis scale from the current data.
+        /// </summary>
+        internal void UpdateScale(Graphics g)
+        {
+            this.OwnerArea.extents = null;
+            if (this.IsCircular)
+            {
+                this.RecalculateCircular(g);
+            }
+            else
+            {
+                this.Recalculate(g);
+            }
+        }
+
         internal bool IsDisplayed
         {
             get
@@ -1589,7 +1605,7 @@ namespace C1.Win.C1Chart
         }
 
         [RefreshProperties(RefreshProperties.Repaint), LocalizedDescription("Gets or sets the annotation format")]
-        public virtual C1.Win.C1ChartBase.AnnotationFormatEnum AnnoFormat
+        public virtual FormatEnum AnnoFormat
         {
             get
             {
@@ -2037,7 +2053,7 @@ namespace C1.Win.C1Chart
             }
         }
 
-        public C1.Win.C1ChartBase.CompassEnum Compass2
+        public CompassEnum Compass2
         {
             get
             {
@@ -2621,6 +2637,49 @@ namespace C1.Win.C1Chart
             this.m_location.Y = top;
             this.m_size.Width = width;
             this.m_size.Height = height;
+        }
+
+        /// <summary>
+        /// Lays out the circle of a polar or radar chart inside r. The X axis places the circle
+        /// with room for its labels; the radius axes (Y, Y2) share the circle of the X axis.
+        /// </summary>
+        internal void LayoutCircular(Graphics g, Rectangle r)
+        {
+            if (!this.IsXAxis)
+            {
+                this.Bounds = this.OwnerArea.AxisX.Bounds;
+                this.RecalculateCircular(g);
+                return;
+            }
+            if ((this.Text != null) && (this.Text.Length > 0))
+            {
+                this.AdjustContainingRect(ref r);
+            }
+            int diameter = Math.Min(r.Width, r.Height);
+            this.Bounds = new Rectangle(r.X + this.half(r.Width - diameter), r.Y + this.half(r.Height - diameter), diameter, diameter);
+            this.RecalculateCircular(g);
+            if (this.TickLabelPosition != TickLabelsEnum.None)
+            {
+                Size label = this.MeasureLargestLabel(g);
+                int tick = this.asInt(this.Thickness * (MajorTickFactor + 0.5));
+                diameter = Math.Min(r.Width - 2 * (label.Width + tick), r.Height - 2 * (label.Height + tick));
+                if (diameter < 0)
+                {
+                    diameter = 0;
+                }
+                this.Bounds = new Rectangle(r.X + this.half(r.Width - diameter), r.Y + this.half(r.Height - diameter), diameter, diameter);
+                this.RecalculateCircular(g);
+            }
+            if (this.IsPiRatio && ((this.piFont == null) || (this.piFont.Size != this.Style.Font.Size)))
+            {
+                this.piFont = new Font("Symbol", this.Style.Font.Size, this.Style.Font.Style);
+            }
+            ChartAxis[] radiusAxes = new ChartAxis[] { this.OwnerArea.AxisY, this.OwnerArea.AxisY2 };
+            for (int i = 0; i < radiusAxes.Length; i++)
+            {
+                radiusAxes[i].Bounds = this.Bounds;
+                radiusAxes[i].RecalculateCircular(g);
+            }
         }
 
         private bool LoadGanttLabels(ChartGroup group)
@@ -3226,7 +3285,7 @@ namespace C1.Win.C1Chart
             }
             if (this.m_ChartStyle != null)
             {
-                this.m_ChartStyle.utilStyle().YO["Opaque"] = false;
+                this.m_ChartStyle.utilStyle().attributes["Opaque"] = false;
             }
             if (this.IsCartesian && !this.autoOrigin && (this.OwnerArea.PlotAreaView.view3D.Depth == 0))
             {
@@ -3806,6 +3865,215 @@ namespace C1.Win.C1Chart
                 points[i] = point.ToPoint();
             }
             return points;
+        }
+
+        /// <summary>
+        /// Draws the grid lines, tick marks, annotation and scroll bar of a cartesian axis,
+        /// then the axis line along the edge of the axis next to the plot area.
+        /// </summary>
+        internal void DrawCartesianGridAndTicks(Graphics g, Rectangle r)
+        {
+            bool vertical = this.IsVertical;
+            Rectangle axisRect = new Rectangle(this.m_location, this.m_size);
+            switch (this.m_compass)
+            {
+                case C1.Win.C1ChartBase.CompassEnum.North:
+                    axisRect.Y += axisRect.Height - this.Thickness;
+                    axisRect.Height = this.Thickness;
+                    break;
+                case C1.Win.C1ChartBase.CompassEnum.South:
+                    axisRect.Height = this.Thickness;
+                    break;
+                case C1.Win.C1ChartBase.CompassEnum.East:
+                    axisRect.Width = this.Thickness;
+                    break;
+                case C1.Win.C1ChartBase.CompassEnum.West:
+                    axisRect.X += axisRect.Width - this.Thickness;
+                    axisRect.Width = this.Thickness;
+                    break;
+            }
+            this.Bounds = axisRect;
+
+            // grid lines span the front face of the plot area; with a 3D view they are drawn on the back wall
+            Rectangle front = this.OwnerArea.PlotArea._rect;
+            int offsetX = 0;
+            int offsetY = 0;
+            int shift = 0;
+            if (this.OwnerArea.PlotAreaView.HasBorder3D)
+            {
+                View3D view = this.OwnerArea.PlotAreaView.view3D;
+                offsetX = this.asInt(view.OffsetX);
+                offsetY = this.asInt(view.OffsetY);
+                front.Width -= Math.Abs(offsetX);
+                front.Height -= Math.Abs(offsetY);
+                if (offsetX < 0)
+                {
+                    front.X -= offsetX;
+                }
+                if (offsetY < 0)
+                {
+                    front.Y -= offsetY;
+                }
+                if (this.depthShifted)
+                {
+                    shift = C1.Win.C1ChartBase.AxisMath.FloatToInt(vertical ? view.OffsetY : view.OffsetX);
+                }
+            }
+            double[] majorValues = this.GetMajorValues();
+            double[] minorValues = this.GetMinorValues();
+            double[] majorGridValues = null;
+            double[] minorGridValues = null;
+            if (this.MajorGridStyle.Visible)
+            {
+                if (this.MajorGridStyle.AutoSpace)
+                {
+                    majorGridValues = majorValues;
+                    this.MajorGridStyle.SpacingValue = this.MajorUnit;
+                }
+                else if (this.MajorGridStyle.Spacing > 0.0)
+                {
+                    majorGridValues = this.GetTickValues(this.MajorGridStyle.Spacing, true);
+                }
+            }
+            if (this.MinorGridStyle.Visible)
+            {
+                if (this.MinorGridStyle.AutoSpace)
+                {
+                    minorGridValues = minorValues;
+                    this.MinorGridStyle.SpacingValue = this.MinorUnit;
+                }
+                else if (this.MinorGridStyle.Spacing > 0.0)
+                {
+                    minorGridValues = this.GetTickValues(this.MinorGridStyle.Spacing, false);
+                }
+            }
+            Pen majorPen = this.MajorGridStyle.CreatePen();
+            Pen minorPen = this.MinorGridStyle.CreatePen();
+            this.DrawGridLines(g, minorPen, minorGridValues, majorGridValues, front, offsetX, offsetY);
+            this.DrawGridLines(g, majorPen, majorGridValues, null, front, offsetX, offsetY);
+
+            // tick marks and annotation
+            SolidBrush brush = new SolidBrush(this.Style.ForeColor);
+            Rectangle tickRect;
+            if ((this.MinorTickMarks != TickMarksEnum.None) && (minorValues != null))
+            {
+                tickRect = this.GetTickRectangle(false, false, axisRect);
+                for (int i = 0; i < minorValues.Length; i++)
+                {
+                    double value = minorValues[i];
+                    if ((value >= this.MinValue) && (value <= this.MaxValue) && ((majorValues == null) || (Array.BinarySearch(majorValues, value) < 0)))
+                    {
+                        int pixel = this.ToPixel(value) + shift;
+                        if (vertical)
+                        {
+                            tickRect.Y = pixel - this.half(tickRect.Height);
+                        }
+                        else
+                        {
+                            tickRect.X = pixel - this.half(tickRect.Width);
+                        }
+                        g.FillRectangle(brush, tickRect);
+                    }
+                }
+            }
+            if (majorValues != null)
+            {
+                bool stacked100 = this.IsStacked100;
+                tickRect = this.GetTickRectangle(true, false, axisRect);
+                Rectangle labelRect = this.GetTickRectangle(true, true, axisRect);
+                for (int i = 0; i < majorValues.Length; i++)
+                {
+                    double value = majorValues[i];
+                    if ((value < this.MinValue) || (value > this.MaxValue))
+                    {
+                        continue;
+                    }
+                    int pixel = this.ToPixel(value) + shift;
+                    if (vertical)
+                    {
+                        tickRect.Y = pixel - this.half(tickRect.Height);
+                        labelRect.Y = pixel - this.half(labelRect.Height);
+                    }
+                    else
+                    {
+                        tickRect.X = pixel - this.half(tickRect.Width);
+                        labelRect.X = pixel - this.half(labelRect.Width);
+                    }
+                    if (this.MajorTickMarks != TickMarksEnum.None)
+                    {
+                        g.FillRectangle(brush, tickRect);
+                    }
+                    string text;
+                    if (this.UsesValueLabels)
+                    {
+                        text = this.ValueLabelsList.GetLabelText(i);
+                        ValueLabel label = this.ValueLabelsList.FindByValue(value, false);
+                        if ((label != null) && !label.Color.IsEmpty)
+                        {
+                            brush.Color = label.Color;
+                        }
+                    }
+                    else if (stacked100 && (this.AnnoFormat == FormatEnum.NumericGeneral))
+                    {
+                        text = this.FormatPercent(value);
+                    }
+                    else
+                    {
+                        text = this.Annotation.getAnnoFormatString(value, this.LogScale ? this.LogBaseValue : -1.0);
+                    }
+                    this.DrawAnnotation(g, r, brush, text, labelRect);
+                    brush.Color = this.Style.ForeColor;
+                }
+            }
+            this.LayoutScrollBar(g, axisRect.X, axisRect.Y, axisRect.Width, axisRect.Height);
+            this.DrawAxisLine(g);
+            if (minorPen != null)
+            {
+                minorPen.Dispose();
+            }
+            if (majorPen != null)
+            {
+                majorPen.Dispose();
+            }
+            brush.Dispose();
+        }
+
+        private void DrawGridLines(Graphics g, Pen pen, double[] values, double[] skipValues, Rectangle front, int offsetX, int offsetY)
+        {
+            if ((pen == null) || (values == null))
+            {
+                return;
+            }
+            bool vertical = this.IsVertical;
+            for (int i = 0; i < values.Length; i++)
+            {
+                double value = values[i];
+                if ((value < this.MinValue) || (value > this.MaxValue) || ((skipValues != null) && (Array.BinarySearch(skipValues, value) >= 0)))
+                {
+                    continue;
+                }
+                int pixel = this.ToPixel(value);
+                Point start;
+                Point end;
+                if (vertical)
+                {
+                    start = new Point(front.Left, pixel);
+                    end = new Point(front.Right, pixel);
+                }
+                else
+                {
+                    start = new Point(pixel, front.Top);
+                    end = new Point(pixel, front.Bottom);
+                }
+                if ((offsetX != 0) || (offsetY != 0))
+                {
+                    this.DrawOffsetLine(g, pen, start, end, offsetX, offsetY);
+                }
+                else
+                {
+                    g.DrawLine(pen, start, end);
+                }
+            }
         }
 
         protected void DrawGridAndTicks(Graphics g, Rectangle r)

@@ -62,7 +62,7 @@ namespace C1.Win.C1Chart
 				if (!this.HasDepthEffect)
 					return false;
 
-				if (plotArea.ChartArea.SecondGroupVisible)
+				if (plotArea.ChartArea.Inverted)
 					if (plotArea.ChartArea.AxisX.Reversed2)
 						return (_dy < 0f);
 					else
@@ -82,7 +82,7 @@ namespace C1.Win.C1Chart
 			if (!this.HasDepthEffect)
 				return false;
 
-			if (plotArea.ChartArea.SecondGroupVisible)
+			if (plotArea.ChartArea.Inverted)
 				if (axis.Reversed2)
 					return (_dx > 0.0f);
 				else
@@ -412,7 +412,7 @@ namespace C1.Win.C1Chart
 			points[1].Y = auxPt1.Y + _dyOffset;
 
 			//vertex for the bar-side
-			if (isSecondaryY || plotArea.ChartArea.SecondGroupVisible)
+			if (isSecondaryY || plotArea.ChartArea.Inverted)
 			{
 				//right or left
 				if (_dx >= 0)
@@ -443,7 +443,7 @@ namespace C1.Win.C1Chart
 			}
 			
 			//manipulate the vertices for the base
-			if (isSecondaryY || !plotArea.ChartArea.SecondGroupVisible)
+			if (isSecondaryY || !plotArea.ChartArea.Inverted)
 			{
 				if (_dy >= 0)
 				{

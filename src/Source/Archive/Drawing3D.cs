@@ -254,6 +254,42 @@ namespace C1.Win.C1Chart
 			return coord;
 		}
 
+		/// <summary>
+		/// Creates the side faces of the 3D slice: the two cut faces and the outer wall.
+		/// The sort keys put the faces in front (sine near 1) last. The top is not included.
+		/// </summary>
+		internal ChartElement[] CreateElements(RectangleF r, float begin, float extend, float height)
+		{
+			ChartElement[] elements = new ChartElement[3];
+			PointF center = new PointF(r.X + r.Width / 2, r.Y + r.Height / 2);
+
+			if (extend < 360)
+			{
+				float[] angles = new float[] { begin, begin + extend };
+				double[] keys = new double[] { SineStart, SineEnd };
+				for (int i = 0; i < 2; i++)
+				{
+					PointF edge = GetPointOnEllipse(r, angles[i] % 360);
+					PointF[] pts = new PointF[] { center, edge,
+						new PointF(edge.X, edge.Y + height), new PointF(center.X, center.Y + height), center };
+					elements[i] = new PolygonElement(sliceIndex, pointCount, pts);
+					elements[i].sortKey = keys[i];
+				}
+			}
+
+			elements[2] = new PieSliceElement(sliceIndex, pointCount, r, begin, extend, height);
+			elements[2].sortKey = offset;
+
+			for (int i = 0; i < elements.Length; i++)
+			{
+				if (elements[i] != null)
+				{
+					elements[i].pen = pen;
+					elements[i].brush = brush;
+				}
+			}
+			return elements;
+		}
 	}
 
 	/// <summary>

@@ -37,6 +37,13 @@ namespace C1.Win.C1Chart
 		private Action actZoom;
 		private Action actRotate;
 
+		internal Interaction(AxisChartArea area)
+		{
+			this._chart = area;
+			this._actions = new ActionCollection();
+			this.InitStubsEvents();
+		}
+
 		internal AxisChartArea Owner
 		{
 			set{_chart = value;}
@@ -217,23 +224,23 @@ namespace C1.Win.C1Chart
 
 		private TransformEventArgs GetOldValues()
 		{
-			_minXold = _chart.AxisX.Min;
-			_maxXold = _chart.AxisX.Max;
-			_minYold = _chart.AxisY.Min;
-			_maxYold = _chart.AxisY.Max;
-			_minY2old = _chart.AxisY2.Min;
-			_maxY2old = _chart.AxisY2.Max;
+			_minXold = _chart.AxisX.Minimum;
+			_maxXold = _chart.AxisX.Maximum;
+			_minYold = _chart.AxisY.Minimum;
+			_maxYold = _chart.AxisY.Maximum;
+			_minY2old = _chart.AxisY2.Minimum;
+			_maxY2old = _chart.AxisY2.Maximum;
 			return new TransformEventArgs(_minXold, _minYold, _minY2old, _maxXold, _maxYold, _maxY2old);
 		}
 
 		private void RestoreOldValues()
 		{
-			_chart.AxisX.Min = _minXold;
-			_chart.AxisX.Max = _maxXold;
-			_chart.AxisY.Min = _minYold;
-			_chart.AxisY.Max = _maxYold;
-			_chart.AxisY2.Min = _minY2old;
-			_chart.AxisY2.Max = _maxY2old;
+			_chart.AxisX.Minimum = _minXold;
+			_chart.AxisX.Maximum = _maxXold;
+			_chart.AxisY.Minimum = _minYold;
+			_chart.AxisY.Maximum = _maxYold;
+			_chart.AxisY2.Minimum = _minY2old;
+			_chart.AxisY2.Maximum = _maxY2old;
 		}
 
 		private void OnMouseDown(object sender, MouseEventArgs e)
@@ -243,7 +250,7 @@ namespace C1.Win.C1Chart
 
 			ChartModeEnum action = Actions.FindAction(e);
 			
-			if (action != ChartModeEnum.ObjectRotation && _chart.OwnerChart.ChartGroups.bdg)
+			if (action != ChartModeEnum.ObjectRotation && _chart.OwnerChart.ChartGroups.HasAny3DPlot)
 				return;
 
 			if (action != ChartModeEnum.None)
@@ -304,7 +311,7 @@ namespace C1.Win.C1Chart
 			if (transformType != ChartModeEnum.ObjectRotation &&  !IsAxisXAvailable)
 				return;
 			
-			if (transformType == ChartModeEnum.ObjectRotation && (_chart.PlotArea.amq.Depth == 0 ||
+			if (transformType == ChartModeEnum.ObjectRotation && (_chart.PlotArea.view3D.Depth == 0 ||
 				(!_chart.OwnerChart.ChartGroups[0].Use3D && !_chart.OwnerChart.ChartGroups[1].Use3D)))
 				return;
 			_transformType = transformType;
@@ -445,43 +452,43 @@ namespace C1.Win.C1Chart
 									{
 										double newRangeX, offsetX;
 
-										newRangeX = this._chart.AxisX.Max - this._chart.AxisX.Min;
-										offsetX = (x - this._chart.AxisX.Min) / newRangeX;
+										newRangeX = this._chart.AxisX.Maximum - this._chart.AxisX.Minimum;
+										offsetX = (x - this._chart.AxisX.Minimum) / newRangeX;
 										newRangeX *= dyScale;
 
 										if (newRangeX < this._minDeltaX)
 											newRangeX = this._minDeltaX;
 										
 										tea.MinX = x - offsetX * newRangeX;
-										tea.MaxX = this._chart.AxisX.Min + newRangeX;
+										tea.MaxX = this._chart.AxisX.Minimum + newRangeX;
 									}
 
 									if (enableY)
 									{	
-										newRangeY = this._chart.AxisY.Max - this._chart.AxisY.Min;
-										offsetY = (y - this._chart.AxisY.Min) / newRangeY;
+										newRangeY = this._chart.AxisY.Maximum - this._chart.AxisY.Minimum;
+										offsetY = (y - this._chart.AxisY.Minimum) / newRangeY;
 										newRangeY *= dyScale;
 
 										if (newRangeY < this._minDeltaY)
 											newRangeY = this._minDeltaY;
 
 										tea.MinY = y - offsetY * newRangeY;
-										tea.MaxY =  this._chart.AxisY.Min + newRangeY;
+										tea.MaxY =  this._chart.AxisY.Minimum + newRangeY;
 									}
 								}
 							}
 
 							if (enableY2 &&	_chart.OwnerChart.ChartGroups[1].CoordToDataCoord(_lastLocation.X, _lastLocation.Y, ref x, ref y))
 							{
-								newRangeY = this._chart.AxisY2.Max - this._chart.AxisY2.Min;
-								offsetY = (y - this._chart.AxisY2.Min) / newRangeY;
+								newRangeY = this._chart.AxisY2.Maximum - this._chart.AxisY2.Minimum;
+								offsetY = (y - this._chart.AxisY2.Minimum) / newRangeY;
 								newRangeY *= dyScale;
 
 								if (newRangeY < this._minDeltaY2)
 									newRangeY = this._minDeltaY2;
 
 								tea.MinY2 = y - offsetY * newRangeY;
-								tea.MaxY2 =  this._chart.AxisY2.Min + newRangeY;
+								tea.MaxY2 =  this._chart.AxisY2.Minimum + newRangeY;
 							}
 
 							_chart.OwnerChart.OnTransform(this, tea);
@@ -660,13 +667,13 @@ namespace C1.Win.C1Chart
 						if (dx != 0)
 						{
 							double dq = -dx / _chart._height * 180;
-							_chart.PlotArea.amq.Rotation += AxisMath.DoubleToInt(dq);
+							_chart.PlotArea.view3D.Rotation += AxisMath.DoubleToInt(dq);
 						}
 					}
 					if (enableX && dy != 0)
 					{
 						double dw = dy / _chart._width * 180;
-						_chart.PlotArea.amq.Elevation += AxisMath.DoubleToInt(dw);
+						_chart.PlotArea.view3D.Elevation += AxisMath.DoubleToInt(dw);
 					}
 				}
 				this._startLocation.X = this._currentLocation.X;

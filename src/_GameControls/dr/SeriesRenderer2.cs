@@ -79,15 +79,15 @@ namespace C1.Win.C1Chart {
             if( RenderContext.Visible )
             {
                 ChartData chartData = Group.ChartData;
-                bool use3D = RenderContext.view3D.IsActive && Group.Use3D;
+                bool use3D = RenderContext.view3D.HasDepthEffect && Group.Use3D;
                 GraphicsState state = g.Save();
 
-                Rectangle clip = Plot.GetPlotRectangle( RenderContext._rect );
+                Rectangle clip = Plot.PadRect( RenderContext._rect );
                 clip.Inflate( 1, 1 );
                 g.SetClip( clip );
 
                 ChartAxis axX = Plot.AxisX;
-                ChartAxis axY = ( Group.DrawingOrder == DrawingOrderEnum.Back ) ? Plot.AxisY : Plot.AxisY2;
+                ChartAxis axY = ( Group.DrawingOrder == 0 ) ? Plot.AxisY : Plot.AxisY2;
                 double valueForBase = 0.0;
                 if( Math.Sign( axY.Minimum ) == Math.Sign( axY.Maximum ) )
                     valueForBase = axY.Minimum;
@@ -106,11 +106,11 @@ namespace C1.Win.C1Chart {
                 double yMax = axY.PixelOrigin;
                 plotCache.SetTransform( IsHorizontal, xMin, yMin, xMax, yMax );
 
-                chartData.FunctionsList.DrawFunctions( g, false );
+                chartData.FunctionsList.DrawByPlotMode( g, false );
                 int nSeriesCount = chartData.SeriesList.Count;
                 if( nSeriesCount > 0 )
                 {
-                    chartData.TrendsList.DrawTrends( g, Group, false );
+                    chartData.TrendsList.DrawFiltered( g, Group, false );
 
                     // transform to physical scales
                     ChartMatrix three = CreateMappingWithOffset( xMin, yMin, xMax, yMax );
@@ -134,7 +134,7 @@ namespace C1.Win.C1Chart {
                         index++;
                         if( series.PointData.Length > 0 )
                         {
-							if( series.Display == SeriesDisplayEnum.Include ||
+							if( series.Display == SeriesDisplayEnum.Show ||
 								series.Display == SeriesDisplayEnum.ExcludeHoles )
 			                {
 								FitTypeEnum ft = series.FitType;
@@ -197,7 +197,7 @@ namespace C1.Win.C1Chart {
                                     {
                                         if( ! use3D && ! over100 )
                                         {
-                                            plotCache.AreaPoints.Add( new PointSetInfo( chartData.SeriesList.IndexOf( series ), ipSeries, ptsp ) );
+                                            plotCache.AreaPoints.Add( new PointSetInfo( chartData.SeriesList.IndexOfSeries( series ), ipSeries, ptsp ) );
                                             ipSeries++;
                                         }
 
@@ -390,7 +390,7 @@ namespace C1.Win.C1Chart {
 					if( use3D )
 					{
 						int depth = RenderContext.plot3DCount;
-						int layers = RenderContext.view3D.LayerCount;
+						int layers = RenderContext.view3D.Group3DCount;
 						int series = 0;
 
 						float dx = 0.0f, dy = 0.0f;
@@ -436,10 +436,10 @@ namespace C1.Win.C1Chart {
 						if( plotCache.Polys3D == null )
 							plotCache.Polys3D = new PolygonElementCollection();
 
-						dx = (float)( RenderContext.view3D.ShiftX / series );
-						dy = (float)( RenderContext.view3D.ShiftY / series );
-						ox = (float)( RenderContext.view3D.ShiftX * ( layers - depth ) );
-						oy = (float)( RenderContext.view3D.ShiftY * ( layers - depth ) );
+						dx = (float)( RenderContext.view3D.GroupOffsetX / series );
+						dy = (float)( RenderContext.view3D.GroupOffsetY / series );
+						ox = (float)( RenderContext.view3D.GroupOffsetX * ( layers - depth ) );
+						oy = (float)( RenderContext.view3D.GroupOffsetY * ( layers - depth ) );
 
 						if( IsOutline )
 							plotLinePen = new Pen( ForeColor );
@@ -487,7 +487,7 @@ namespace C1.Win.C1Chart {
 								int ipSeries = 0;
 								foreach( ChartPoint[] ptsp in re[ pi ] )
 								{
-									PointSetInfo hitTestInfo = new PointSetInfo( chartData.SeriesList.IndexOf( chartDataSeries ), ipSeries, ptsp );
+									PointSetInfo hitTestInfo = new PointSetInfo( chartData.SeriesList.IndexOfSeries( chartDataSeries ), ipSeries, ptsp );
 									hitTestInfo.SetLastPoint( zDisp - dx, zDisp2 - dy );
                                     plotCache.AreaPoints.Add( hitTestInfo );
 									ipSeries++;
@@ -573,7 +573,7 @@ namespace C1.Win.C1Chart {
 											g.DrawLine( plotLinePen, planeInteractorBotAux[ 0 ], planeInteractorBotAux[ 1 ] );
 									}
 
-									seriesBrush.Color = RenderContext.view3D.GetShadedColor( chartDataSeries.LineStyle.Color, BinaryChoiceEnum.Medium );
+									seriesBrush.Color = RenderContext.view3D.GetShadedColor( chartDataSeries.LineStyle.Color, BinaryChoiceEnum.Second );
 
 									if( base1InPlot )
 									{
@@ -666,8 +666,8 @@ namespace C1.Win.C1Chart {
                 else
                     plotCache.SetTransform( IsHorizontal, axX.PixelScale, axY.PixelScale, axX.PixelOrigin, axY.PixelOrigin );
 
-                chartData.TrendsList.DrawTrends( g, Group, true );							 
-                chartData.FunctionsList.DrawFunctions( g, true );
+                chartData.TrendsList.DrawFiltered( g, Group, true );							 
+                chartData.FunctionsList.DrawByPlotMode( g, true );
 
                 g.Restore( state );
             }

@@ -287,7 +287,7 @@ namespace C1.Win.C1Chart.Designer
             // 
             this.lbChartTypes.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.lbChartTypes.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
-            this.lbChartTypes.ImageList = this.ilChartTypes;
+            this.lbChartTypes.Images = this.ilChartTypes;
             this.lbChartTypes.IntegralHeight = false;
             this.lbChartTypes.ItemHeight = 40;
             this.lbChartTypes.Items.AddRange(new object[] {
@@ -319,7 +319,7 @@ namespace C1.Win.C1Chart.Designer
             this.lbSubTypes.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.lbSubTypes.ColumnWidth = 72;
             this.lbSubTypes.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
-            this.lbSubTypes.ImageList = this.ilLine;
+            this.lbSubTypes.Images = this.ilLine;
             this.lbSubTypes.ItemHeight = 72;
             this.lbSubTypes.Items.AddRange(new object[] {
             "1",
@@ -672,7 +672,7 @@ namespace C1.Win.C1Chart.Designer
             // 
             this.lbDataSeries.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.lbDataSeries.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
-            this.lbDataSeries.ImageList = this.ilSeries;
+            this.lbDataSeries.Images = this.ilSeries;
             this.lbDataSeries.IntegralHeight = false;
             this.lbDataSeries.ItemHeight = 32;
             this.lbDataSeries.Items.AddRange(new object[] {

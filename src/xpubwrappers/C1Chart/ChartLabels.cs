@@ -383,7 +383,7 @@ namespace C1.Win.C1Chart
 							m_attachData.PointIndex);
 					else
 					{
-						Chart3DPlot plotRect = _chart.ChartArea.PlotArea.m_dgplotrect;
+						Chart3DPlot plotRect = _chart.ChartArea.PlotArea.plotAreaCore;
 						aaxis = PlotCacheBase.GetUnitVector(
 							m_attachData.X,
 							m_attachData.Y,
@@ -404,7 +404,7 @@ namespace C1.Win.C1Chart
 							m_attachData.PointIndex);
 					else
 					{
-						Chart3DPlot plotRect = _chart.ChartArea.PlotArea.m_dgplotrect;
+						Chart3DPlot plotRect = _chart.ChartArea.PlotArea.plotAreaCore;
 						aaxis = PlotCacheBase.GetUnitVector(
 							m_attachData.X,
 							m_attachData.Y,

@@ -263,8 +263,8 @@ namespace C1.Win.C1Chart.Designer
 
 		public Color Color
 		{
-			get { return btnColor.Color; }
-			set	{ btnColor.Color = value; }
+			get { return btnColor.CurrentColor; }
+			set	{ btnColor.CurrentColor = value; }
 		}
 
 		public int Thickness
@@ -420,14 +420,14 @@ namespace C1.Win.C1Chart.Designer
 					}
 
 					border = AnyBorder.Create((C1.Util.Styles.Borders.BorderStyleEnum)btnType.Value,
-						btnColor.Color,
+						btnColor.CurrentColor,
 						(int)udThickness.Value,
 						r3, r2, r1, r0);
 				}
 				else
 				{
 					border = AnyBorder.Create((C1.Util.Styles.Borders.BorderStyleEnum)btnType.Value,
-						btnColor.Color,
+						btnColor.CurrentColor,
 						(int)udThickness.Value);
 				}
 

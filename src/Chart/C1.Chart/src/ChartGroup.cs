@@ -186,10 +186,10 @@ namespace C1.Win.C1Chart
         {
             if (null != this._chart)
             {
-                AxisChartArea ca = _chart.ChartArea.AxisArea;
-                ca.AxisX.UpdateScale(null);
-                ca.AxisY.UpdateScale(null);
-                ca.AxisY2.UpdateScale(null);
+                AxisChartArea ca = _chart.ChartArea.CoreArea;
+                ca.AxisX.Recalculate(null);
+                ca.AxisY.Recalculate(null);
+                ca.AxisY2.Recalculate(null);
             }
         }
         #endregion
@@ -614,11 +614,11 @@ namespace C1.Win.C1Chart
             CartesianPlotCache pc = _plotCache as CartesianPlotCache;
             if (pc != null)
             {
-                if (XDataCoord <= 0 && pc.AxisX != null && pc.AxisX.s_scaleLogAxis)
+                if (XDataCoord <= 0 && pc.AxisX != null && pc.AxisX.UsesBoldMarkers)
                 {
                     return false;
                 }
-                if (YDataCoord <= 0 && pc.AxisY != null && pc.AxisY.s_scaleLogAxis)
+                if (YDataCoord <= 0 && pc.AxisY != null && pc.AxisY.UsesBoldMarkers)
                 {
                     return false;
                 }

@@ -77,6 +77,13 @@ namespace C1.Win.C1Chart
             return retVal;
         }
         /// <summary>
+        /// Returns the chart-wide index of the next series: the number of series in all groups.
+        /// </summary>
+        internal int _NextModIndex()
+        {
+            return CountSeries();
+        }
+        /// <summary>
         /// Gets the ChartGroups collection.
         /// </summary>
         [LocalizedDescription("Gets the ChartGroupsCollection object")]

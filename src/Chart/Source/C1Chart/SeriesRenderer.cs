@@ -30,6 +30,14 @@ namespace C1.Win.C1Chart
 
 		#endregion
 
+		internal SeriesRenderer(Chart3DPlot plotarea, ChartGroup group)
+		{
+			RenderContext = plotarea;
+			Group = group;
+			Index = plotarea.Chart.ChartGroups.ChartGroupsCollection.IndexOfGroup(group);
+			Bounds = ToRectangleF(plotarea._rect);
+		}
+
 		#region Auxiliary
 
 		internal AxisChartArea Plot
@@ -168,7 +176,7 @@ namespace C1.Win.C1Chart
 		{
 			if (!Group.Is3DPlot
 				&& RenderContext.view3D.HasDepthEffect
-				&& Chart.ChartGroups.ChartGroupsCollection.GetPozInGroup(Group) != 0)
+				&& Chart.ChartGroups.ChartGroupsCollection.IndexOfGroup(Group) != 0)
 			{
 				float view3DX = RenderContext.view3D.OffsetX;
 				float view3DY = RenderContext.view3D.OffsetY;
@@ -504,7 +512,7 @@ namespace C1.Win.C1Chart
 			{
 				if (sl_brs != null)
 				{
-					sl_brs.Color = RenderContext.view3D.GetShadedColor(color, BinaryChoiceEnum.Darked);
+					sl_brs.Color = RenderContext.view3D.GetShadedColor(color, BinaryChoiceEnum.First);
 					if (!IsOutline)
 					{
 						pen.Color = sl_brs.Color;
@@ -593,7 +601,7 @@ namespace C1.Win.C1Chart
 			{
 				if (sl_brs != null)
 				{
-					sl_brs.Color = RenderContext.view3D.GetShadedColor(color, BinaryChoiceEnum.Darked);
+					sl_brs.Color = RenderContext.view3D.GetShadedColor(color, BinaryChoiceEnum.First);
 					if (!IsOutline)
 					{
 						pen.Color = sl_brs.Color;
@@ -1236,7 +1244,7 @@ namespace C1.Win.C1Chart
 					{
 						if (no_proc)
 						{
-							sl_brs.Color = RenderContext.view3D.GetShadedColor(color, BinaryChoiceEnum.Darked);
+							sl_brs.Color = RenderContext.view3D.GetShadedColor(color, BinaryChoiceEnum.First);
 						}
 						else
 						{

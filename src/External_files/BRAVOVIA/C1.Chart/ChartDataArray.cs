@@ -25,7 +25,7 @@ namespace C1.Win.C1Chart
     {
         internal ChartDataSeries m_parent = null;
         internal bool m_explicitDataType = false;
-        internal SeriesData.ArrayKind m_arrayIndex = SeriesData.ArrayKind.XValues;
+        internal SeriesData.ArrayKind m_arrayIndex = SeriesData.ArrayKind.X;
         internal CurrencyManager m_currencyManager = null;
         internal IBindingList m_bindingList = null;
         internal string m_dataField = "";
@@ -62,7 +62,7 @@ namespace C1.Win.C1Chart
         {
             get
             {
-                return (m_arrayIndex == SeriesData.ArrayKind.Points);
+                return (m_arrayIndex == SeriesData.ArrayKind.Point);
             }
         }
 
@@ -115,15 +115,15 @@ namespace C1.Win.C1Chart
             get
             {
                 SeriesData.ArrayKind idx = m_arrayIndex;
-                if (_isPointData) idx = SeriesData.ArrayKind.XValues;
+                if (_isPointData) idx = SeriesData.ArrayKind.X;
                 return m_parent.m_cpdata.GetArrayLength(idx);
             }
             set
             {
                 if (_isPointData)
                 {
-                    m_parent.m_cpdata.SetArrayLength(SeriesData.ArrayKind.XValues, value);
-                    m_parent.m_cpdata.SetArrayLength(SeriesData.ArrayKind.YValues, value);
+                    m_parent.m_cpdata.SetArrayLength(SeriesData.ArrayKind.X, value);
+                    m_parent.m_cpdata.SetArrayLength(SeriesData.ArrayKind.Y, value);
                 }
                 else
                     m_parent.m_cpdata.SetArrayLength(m_arrayIndex, value);
@@ -265,7 +265,7 @@ namespace C1.Win.C1Chart
                         {
                             o = SeriesData.CreateIndexArray(sa.Length);
                             ChartAxis axis = null;
-                            if (m_arrayIndex == SeriesData.ArrayKind.XValues)
+                            if (m_arrayIndex == SeriesData.ArrayKind.X)
                                 axis = m_parent._group._chart.InternalChartArea.AxisX;
                             else
                                 axis = m_parent._group._chart.InternalChartArea.AxisY;
@@ -350,11 +350,11 @@ namespace C1.Win.C1Chart
                 string s = string.Empty;
                 switch (m_arrayIndex)
                 {
-                    case SeriesData.ArrayKind.XValues: s = "X"; break;
-                    case SeriesData.ArrayKind.YValues: s = "Y"; break;
-                    case SeriesData.ArrayKind.Y1Values: s = "Y1"; break;
-                    case SeriesData.ArrayKind.Y2Values: s = "Y2"; break;
-                    case SeriesData.ArrayKind.Y3Values: s = "Y3"; break;
+                    case SeriesData.ArrayKind.X: s = "X"; break;
+                    case SeriesData.ArrayKind.Y: s = "Y"; break;
+                    case SeriesData.ArrayKind.Y1: s = "Y1"; break;
+                    case SeriesData.ArrayKind.Y2: s = "Y2"; break;
+                    case SeriesData.ArrayKind.Y3: s = "Y3"; break;
                 }
                 return s;
             }
@@ -391,7 +391,7 @@ namespace C1.Win.C1Chart
                     if (value == string.Empty && m_dataField == null) return;
                     bool reset = (value == null || value.Length == 0);
                     m_dataField = value;
-                    if (m_arrayIndex != SeriesData.ArrayKind.Points)
+                    if (m_arrayIndex != SeriesData.ArrayKind.Point)
                         UpdateCurrencyManager();
                     if (m_parent._group._chart.isCustomized || m_parent._group._chart.m_isWeb) return;
                     if (reset)
@@ -466,7 +466,7 @@ namespace C1.Win.C1Chart
             if (t == typeof(System.String) && !_isPointData)
             {
                 ChartAxis axis = null;
-                if (m_arrayIndex == SeriesData.ArrayKind.XValues)
+                if (m_arrayIndex == SeriesData.ArrayKind.X)
                     axis = m_parent._group._chart.InternalChartArea.AxisX;
                 else
                     axis = m_parent._group._chart.InternalChartArea.AxisY;
@@ -499,7 +499,7 @@ namespace C1.Win.C1Chart
         {
             get
             {
-                return m_parent._parent.bcy._chart;
+                return m_parent._parent.ChartGroup._chart;
             }
         }
 

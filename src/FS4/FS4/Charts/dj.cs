@@ -182,7 +182,7 @@ namespace C1.Win.C1Chart
 			int si, pi, dt;
 			if (this.Polys3D != null &&
 				distance != 0 &&
-                this.Polys3D.U4(x, y, dist, out si, out pi, out dt))
+                this.Polys3D.HitTest(x, y, dist, out si, out pi, out dt))
 			{
 				seriesIndex = si;
 				pointIndex = pi;
@@ -614,6 +614,24 @@ namespace C1.Win.C1Chart
 		protected double radiusScale;
 		protected double maxDataValue;
 		protected double minDataValue;
+
+		// takes over the mapping the polar renderer draws with (see PolarChart.RenderFrame)
+		internal PolarDataMapper(Chart3DPlot plotarea, ChartGroup group) : base(plotarea, group)
+		{
+			circular = XAxis.CircularInfo;
+			angleOffset = XAxis.StartAngle;
+			wrapAngles = XAxis.IsDegrees;
+			invertRadius = YAxis.Reversed2;
+			minDataValue = YAxis.Minimum;
+			maxDataValue = YAxis.Maximum;
+			valueOrigin = invertRadius ? maxDataValue : minDataValue;
+			radiusScale = XAxis.PixelScale;
+			aspectRatio = YAxis.PixelScale / radiusScale;
+			if (!XAxis.Reversed2)
+				aspectRatio = -aspectRatio;
+			centerPoint = new ChartPoint(XAxis.PixelOrigin, YAxis.PixelOrigin);
+		}
+
 		internal ChartAxis XAxis
 		{
 			get

@@ -846,6 +846,35 @@ namespace C1.Win.C1Chart
 				}
 			}
 		}
+		/// <summary>
+		/// Handles a mouse button going down (up == false) or up on the chart: a press on a button
+		/// or on the page area scrolls and starts the repeat timer, a press on the scroll box starts dragging it.
+		/// </summary>
+		internal void OnChartMouse(MouseEventArgs e, bool up){
+			if (up){
+				if (repeatTimer != null){
+					repeatTimer.Stop();
+				}
+				scrollOffset = Point.Empty;
+				if (m_state != ChartOptionEnum.none){
+					m_state = ChartOptionEnum.none;
+					RequestRedraw();
+				}
+				return;
+			}
+			if (e.Button != MouseButtons.Left){
+				return;
+			}
+			m_state = HitTest(e.X, e.Y);
+			if (m_state == ChartOptionEnum.scrollbox){
+				scrollOffset = new Point(e.X, e.Y);
+			} else if (ChangeState(m_state)){
+				RepeatTimer.Start();
+			}
+			if (m_state != ChartOptionEnum.none){
+				RequestRedraw();
+			}
+		}
 		private void OnChartMouseDown(object sender, MouseEventArgs e){
 			if (!IsActive){
 				return;

@@ -263,7 +263,7 @@ namespace C1.Win.C1Chart
 			switch(t)
 			{
 				case Chart2DTypeEnum.XYPlot:
-					if(ds._group.Is3DPlot && (ds._group._chart.InternalChartArea as ChartArea).axz.bei)
+					if(ds._group.Is3DPlot && ds._group._chart.InternalChartArea.PlotAreaView.view3D.HasDepthEffect)
 						t = Chart2DTypeEnum.Area;
 					break;
 				case Chart2DTypeEnum.Radar:
@@ -360,7 +360,7 @@ namespace C1.Win.C1Chart
 					Color bc,fc;
 					Color tmp;
 					if(ds._group.HiLoData.FillTransparent)
-						bc = ds._group._chart.ChartArea.PlotArea.bfx.Style.BackColor;
+						bc = ds._group._chart.ChartArea.PlotArea.plotAreaCore.Style.BackColor;
 					else 
 						bc = ds.SymbolStyle.Color;
 
@@ -450,7 +450,7 @@ namespace C1.Win.C1Chart
 			switch(t)
 			{
 				case Chart2DTypeEnum.XYPlot:
-					if(cg.Is3DPlot && (cg._chart.InternalChartArea as ChartArea).axz.bei)
+					if(cg.Is3DPlot && cg._chart.InternalChartArea.PlotAreaView.view3D.HasDepthEffect)
 						t = Chart2DTypeEnum.Area;
 					break;
 				case Chart2DTypeEnum.Radar:
@@ -522,7 +522,7 @@ namespace C1.Win.C1Chart
 					Color bc,fc;
 					Color tmp;
 					if(cg.HiLoData.FillTransparent)
-						bc = cg._chart.ChartArea.PlotArea.bfx.Style.BackColor;
+						bc = cg._chart.ChartArea.PlotArea.plotAreaCore.Style.BackColor;
 					else 
 						bc = ss.Color;
 

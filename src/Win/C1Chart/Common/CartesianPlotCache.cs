@@ -208,11 +208,11 @@ namespace C1.Win.C1Chart
 					}
 				}
 				Point coordFromDataCoord = this.getCoordFromDataCoord(chartDataPoint.X, chartDataPoint.Y);
-				if (this.Plot.view3D.bfl)
+				if (this.Plot.view3D.HasDepthEffect)
 				{
 					if (this.Group.Is3DPlot)
 					{
-						int depth = this.Plot.view3D.bfr - this.Plot.Get3DPlotIndex(this.Group) - 1;
+						int depth = this.Plot.view3D.Group3DCount - this.Plot.Get3DPlotIndex(this.Group) - 1;
 						float seriesOffset = 0f;
 						if (this.Group.ChartType == Chart2DTypeEnum.Bar || this.Group.ChartType == Chart2DTypeEnum.Area)
 						{
@@ -241,15 +241,15 @@ namespace C1.Win.C1Chart
 								}
 							}
 						}
-						float dx = this.Plot.view3D.bfp * ((float)depth + seriesOffset);
-						float dy = this.Plot.view3D.bfq * ((float)depth + seriesOffset);
+						float dx = this.Plot.view3D.GroupOffsetX * ((float)depth + seriesOffset);
+						float dy = this.Plot.view3D.GroupOffsetY * ((float)depth + seriesOffset);
 						coordFromDataCoord.X = (int)((float)coordFromDataCoord.X + dx);
 						coordFromDataCoord.Y = (int)((float)coordFromDataCoord.Y + dy);
 					}
-					else if (this.Group._chart.ChartGroups.ChartGroupsCollection.P4(this.Group) != 0)
+					else if (this.Group._chart.ChartGroups.ChartGroupsCollection.IndexOfGroup(this.Group) != 0)
 					{
-						coordFromDataCoord.X = (int)((float)coordFromDataCoord.X + this.Plot.view3D.bfn);
-						coordFromDataCoord.Y = (int)((float)coordFromDataCoord.Y + this.Plot.view3D.bfo);
+						coordFromDataCoord.X = (int)((float)coordFromDataCoord.X + this.Plot.view3D.OffsetX);
+						coordFromDataCoord.Y = (int)((float)coordFromDataCoord.Y + this.Plot.view3D.OffsetY);
 					}
 				}
 				return coordFromDataCoord;
@@ -630,9 +630,9 @@ namespace C1.Win.C1Chart
 		{
 			if (this.Group.Is3DPlot)
 			{
-				int depth = this.Plot.view3D.bfr - this.Plot.Get3DPlotIndex(this.Group) - 1;
-				float dx = this.Plot.view3D.bfp * (float)depth;
-				float dy = this.Plot.view3D.bfq * (float)depth;
+				int depth = this.Plot.view3D.Group3DCount - this.Plot.Get3DPlotIndex(this.Group) - 1;
+				float dx = this.Plot.view3D.GroupOffsetX * (float)depth;
+				float dy = this.Plot.view3D.GroupOffsetY * (float)depth;
 				v.X += dx;
 				v.Y -= dy;
 			}
@@ -654,7 +654,7 @@ namespace C1.Win.C1Chart
 			C1.Win.C1Chart.PolygonElementCollection polys = this.Polys3D;
 			if (polys != null)
 			{
-				return polys[i].TV();
+				return polys[i].GetAnchorPoint();
 			}
 			return Point.Empty;
 		}

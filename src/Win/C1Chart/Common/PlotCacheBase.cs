@@ -147,7 +147,7 @@ namespace C1.Win.C1Chart
 
 		internal bool IsSeriesDrawable(ChartDataSeries series)
 		{
-			return series.Display == SeriesDisplayEnum.Include || series.Display == SeriesDisplayEnum.ExcludeHoles;
+			return series.Display == SeriesDisplayEnum.Show || series.Display == SeriesDisplayEnum.ExcludeHoles;
 		}
 
 		protected virtual bool isStacked

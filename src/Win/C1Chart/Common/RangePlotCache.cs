@@ -35,7 +35,7 @@ namespace C1.Win.C1Chart
 				if (!chartDataSeries.IsHole(extendedPointData[0]) && !chartDataSeries.IsHole(extendedPointData[1]) && !chartDataSeries.IsHole(extendedPointData[2]))
 				{
 					int valueCount = extendedPointData.Length;
-					int barWidth = chartDataSeries.LineStyle.yy;
+					int barWidth = chartDataSeries.LineStyle.Thickness;
 					if (valueCount > 3)
 					{
 						if (this.Group.ChartType.Equals(Chart2DTypeEnum.HiLoOpenClose))
@@ -86,7 +86,7 @@ namespace C1.Win.C1Chart
 				ChartDataSeries chartDataSeries = this.SeriesCollection[i];
 				if (this.IsSeriesDrawable(chartDataSeries))
 				{
-					int pointCount = chartDataSeries.m_cpdata.bco;
+					int pointCount = chartDataSeries.m_cpdata.Count;
 					for (int j = 0; j < pointCount; j++)
 					{
 						double[] extendedPointData = chartDataSeries.getExtendedPointData(j);

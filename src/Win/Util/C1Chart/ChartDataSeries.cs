@@ -104,7 +104,7 @@ namespace C1.Win.C1Chart
 			m_lstyle = new ChartLineStyle(this);
 			m_sstyle = new ChartSymbolStyle(this);
 
-			m_cdaPD = new ChartDataArray(this, global::C1.Win.C1Chart.SeriesData.ArrayKind.ALLPOINT);
+			m_cdaPD = new ChartDataArray(this, global::C1.Win.C1Chart.SeriesData.ArrayKind.Point);
 			m_cdaX = new ChartDataArray(this, global::C1.Win.C1Chart.SeriesData.ArrayKind.X);
 			m_cdaY = new ChartDataArray(this, global::C1.Win.C1Chart.SeriesData.ArrayKind.Y);
 			m_cdaY1 = new ChartDataArray(this, global::C1.Win.C1Chart.SeriesData.ArrayKind.Y1);

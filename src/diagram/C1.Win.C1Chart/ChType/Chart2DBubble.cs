@@ -147,11 +147,11 @@ namespace C1.Win.C1Chart
 			this.Group._plotCache = null;
 			if(RenderContext.Visible)
 			{
-				bool use3d = (this.RenderContext.view3D.Is3D && (!IsBubble) && Group.Use3D);
+				bool use3d = (this.RenderContext.view3D.HasDepthEffect && (!IsBubble) && Group.Use3D);
 				
 				GraphicsState state = g.Save();	
 				
-				Rectangle r = this.Plot.GetYInflatedRectangle(this.RenderContext._rect);
+				Rectangle r = this.Plot.PadRect(this.RenderContext._rect);
 				r.Inflate(1,1);
 				g.SetClip(r);
 
@@ -201,8 +201,8 @@ namespace C1.Win.C1Chart
 				plotCache.SetTransform(IsHorizontal, scaleX, scaleY, originX, originY);
 
 				//	function series
-				data.FunctionsList.RenderFuncs(g, false);
-				data.TrendsList.RenderTrend(g, this.Group,false);
+				data.FunctionsList.DrawByPlotMode(g, false);
+				data.TrendsList.DrawFiltered(g, this.Group,false);
                  
 				bool foundStyles = (data.PointStylesList.Count > 0);
 
@@ -237,7 +237,7 @@ namespace C1.Win.C1Chart
 						//Process line series
 						if(t_dataseries.PointData.Length > 0)
 						{
-							if(t_dataseries.Display == SeriesDisplayEnum.Normal || t_dataseries.Display == SeriesDisplayEnum.ExcludeHoles)
+							if(t_dataseries.Display == SeriesDisplayEnum.Show || t_dataseries.Display == SeriesDisplayEnum.ExcludeHoles)
 							{
 								FitTypeEnum lineType = t_dataseries.FitType;
 								if(!(aBeziers != null && lineType == FitTypeEnum.Beziers))
@@ -272,7 +272,7 @@ namespace C1.Win.C1Chart
 										}
 										else
 										{
-											aPen = t_dataseries.LineStyle.GetPen();
+											aPen = t_dataseries.LineStyle.CreatePen();
 										}
 									}
 
@@ -315,7 +315,7 @@ namespace C1.Win.C1Chart
 
 										// Use the new points (w/o holes) to update the accumulator:
 										anewSeries.Split();
-										aBeziers.ChangeLastPoints(anewSeries[0], lineType == FitTypeEnum.Spline, anewSeries.GetFlags(0));
+										aBeziers.decompose(anewSeries[0], lineType == FitTypeEnum.Spline, anewSeries.GetFlags(0));
 										if(aBeziers.IsMonotonic)
 											lineType = FitTypeEnum.Line;
 
@@ -467,7 +467,7 @@ namespace C1.Win.C1Chart
 														{
 															PointStyle xstyle = null;
 															if(foundStyles)
-																xstyle = (PointStyle) data.PointStylesList.FindItem(numOfS,indxcd[i1]);
+																xstyle = (PointStyle) data.PointStylesList.FindPointStyle(numOfS,indxcd[i1]);
 															if (xstyle != null)
 															{
 																xstyle.DrawSymbol(g, aPointF[i1]);
@@ -515,7 +515,7 @@ namespace C1.Win.C1Chart
 					if(use3d)
 					{
 						int plotCount = this.RenderContext.plot3DCount;
-						int depthCount = this.RenderContext.view3D.TotalDepth;
+						int depthCount = this.RenderContext.view3D.Group3DCount;
 						int seriesize = 0;
 						float floatx, floaty;
 						float floatd, floath;
@@ -538,10 +538,10 @@ namespace C1.Win.C1Chart
 							plotCache.Polys3D = new PolygonElementCollection(pointC);
 						}
 
-						floatx = this.RenderContext.view3D.DepthX / seriesize;
-						floaty = this.RenderContext.view3D.DepthY / seriesize;
-						floatd= this.RenderContext.view3D.DepthX * (depthCount - plotCount);
-						floath= this.RenderContext.view3D.DepthY * (depthCount - plotCount);
+						floatx = this.RenderContext.view3D.GroupOffsetX / seriesize;
+						floaty = this.RenderContext.view3D.GroupOffsetY / seriesize;
+						floatd= this.RenderContext.view3D.GroupOffsetX * (depthCount - plotCount);
+						floath= this.RenderContext.view3D.GroupOffsetY * (depthCount - plotCount);
 				
 						if(IsOutline)
 						{
@@ -605,10 +605,10 @@ namespace C1.Win.C1Chart
 					tm.Release();
 				}
 
-				data.TrendsList.RenderTrend(g, this.Group, true);
+				data.TrendsList.DrawFiltered(g, this.Group, true);
 				
 				//	function series
-				data.FunctionsList.RenderFuncs(g, true);
+				data.FunctionsList.DrawByPlotMode(g, true);
 
 				g.Restore(state);
 			}

@@ -118,13 +118,13 @@ namespace C1.Win.C1Chart
 
 				plotCache.SetTransform(IsHorizontal, scaleX, scaleY, originX, originY);
                     
-				data.FunctionsList.RenderFuncs(g, false);
+				data.FunctionsList.DrawByPlotMode(g, false);
                     
 				int nOfSeries = data.SeriesList.Count;
                     
 				if(nOfSeries > 0)
 				{
-					data.TrendsList.RenderTrend(g, this.Group, false);
+					data.TrendsList.DrawFiltered(g, this.Group, false);
                     
 					CandleDrawer drawer = new CandleDrawer(g, this.CreateMappingWithOffset(scaleX, scaleY, originX, originY));
 						
@@ -132,12 +132,12 @@ namespace C1.Win.C1Chart
 					{
 						if(t_dataseries.PointData.Length > 0)
 						{
-							if(t_dataseries.Display == SeriesDisplayEnum.Normal || t_dataseries.Display == SeriesDisplayEnum.ExcludeHoles)
+							if(t_dataseries.Display == SeriesDisplayEnum.Show || t_dataseries.Display == SeriesDisplayEnum.ExcludeHoles)
 							{
 								Pen aPen = null;
 
 								DrawDataSeriesEventArgs ddsea = new DrawDataSeriesEventArgs(this.Index, 
-									data.SeriesList.FindItemIndex(t_dataseries), this.Bounds);
+									data.SeriesList.IndexOfSeries(t_dataseries), this.Bounds);
 
 								this.Chart.OnDrawDataSeries(t_dataseries, ddsea);
 								if(ddsea.Brush != null)
@@ -146,7 +146,7 @@ namespace C1.Win.C1Chart
 								}
 								else
 								{
-									aPen = t_dataseries.LineStyle.GetPen();
+									aPen = t_dataseries.LineStyle.CreatePen();
 								}
 
 								if (aPen != null)
@@ -168,14 +168,14 @@ namespace C1.Win.C1Chart
 										symbolSize = -symbolSize;
 									}
 
-									for(int i = 0 ; i < t_dataseries.m_cpdata.RecordCount; i++)
+									for(int i = 0 ; i < t_dataseries.m_cpdata.Count; i++)
 									{
 										Pen aSymbPen = aPen;
 										
-										PointStyle xstyle = (PointStyle) data.PointStylesList.FindItem(data.SeriesList.FindItemIndex(t_dataseries),i);
+										PointStyle xstyle = (PointStyle) data.PointStylesList.FindPointStyle(data.SeriesList.IndexOfSeries(t_dataseries),i);
 										if(xstyle != null)
 										{
-											aPen = xstyle.LineStyle.GetPen();
+											aPen = xstyle.LineStyle.CreatePen();
 										}
 
 										double[] hldata_in = t_dataseries.m_cpdata[i];
@@ -352,10 +352,10 @@ namespace C1.Win.C1Chart
 					plotCache.SetTransform(IsHorizontal, axisX.PixelScale, axisY.PixelScale, axisX.PixelOrigin, axisY.PixelOrigin);
 				}
 
-				data.TrendsList.RenderTrend(g, this.Group, true);
+				data.TrendsList.DrawFiltered(g, this.Group, true);
 				
 				//	function series
-				data.FunctionsList.RenderFuncs(g, true);
+				data.FunctionsList.DrawByPlotMode(g, true);
 
 				g.Restore(state);
 			}

@@ -201,6 +201,49 @@ namespace C1.Win.C1ChartBase
 			private SizeF imgSize;
 			private ChartPrinter ph = null;
 
+			public PrintPageHandler( ChartPrinter ph, Control ctrl )
+			{
+				this.ph = ph;
+				this.ctrl = ctrl;
+			}
+
+			// prints the owner control image scaled by the given kind into r (or into the page margins if r is empty)
+			public virtual void StartPrinting( ScaleKind scale, Rectangle r )
+			{
+				if( !ph.PrintEnabled )
+				{
+					return;
+				}
+				this.scale = scale;
+				this.r = r;
+				imgSize = ctrl.Size;
+
+				PrintDocument doc = new PrintDocument();
+				doc.PrinterSettings = ph.DefaultPrinterSettings;
+				doc.DefaultPageSettings = ph.DefaultPageSettings;
+				doc.PrintPage += new PrintPageEventHandler( HandlePrintPage );
+				try
+				{
+					if( ph.PrintDialogUsage )
+					{
+						PrintDialog dialog = new PrintDialog();
+						dialog.Document = doc;
+						DialogResult res = dialog.ShowDialog();
+						dialog.Dispose();
+						if( res != DialogResult.OK )
+						{
+							return;
+						}
+					}
+					doc.Print();
+				}
+				finally
+				{
+					doc.PrintPage -= new PrintPageEventHandler( HandlePrintPage );
+					doc.Dispose();
+				}
+			}
+
 			public virtual void HandlePrintPage( object sender, System.Drawing.Printing.PrintPageEventArgs ev )
 			{
 				

@@ -50,6 +50,12 @@ namespace C1.Win.C1Chart.Designer
 
 			m_img = m_chart.GetImage();
 			pbPreview.Image = m_img;
+			if(m_originalChart.wizard != null)
+			{
+				// the chart shows the preview while its wizard runs
+				m_originalChart.wizard.m_img = m_img;
+				m_originalChart.Invalidate();
+			}
 
 			// generate a high quality image for small PictureBox and list
 			// or use existing high quality image
@@ -675,19 +681,19 @@ namespace C1.Win.C1Chart.Designer
 			DesignerHelpers.FillImageList(ilTree, images);
 			images = DesignerHelpers.LoadImagesFromResources(asm, "ChartTypes", 9);
 			DesignerHelpers.FillImageList(ilChartTypes, images);
-			images = DesignerHelpers.LoadImagesFromResources(asm, "XY", ilXY.Images.Count);
+			images = DesignerHelpers.LoadImagesFromResources(asm, "XY", 7);
 			DesignerHelpers.FillImageList(ilXY, images);
 			images = DesignerHelpers.LoadImagesFromResources(asm, "Bar", 6);
 			DesignerHelpers.FillImageList(ilBar, images);
 			images = DesignerHelpers.LoadImagesFromResources(asm, "Area", 6);
 			DesignerHelpers.FillImageList(ilArea, images);
-			images = DesignerHelpers.LoadImagesFromResources(asm, "Stock", ilStock.Images.Count);
+			images = DesignerHelpers.LoadImagesFromResources(asm, "Stock", 3);
 			DesignerHelpers.FillImageList(ilStock, images);
-			images = DesignerHelpers.LoadImagesFromResources(asm, "Line", ilLine.Images.Count);
+			images = DesignerHelpers.LoadImagesFromResources(asm, "Line", 6);
 			DesignerHelpers.FillImageList(ilLine, images);
-			images = DesignerHelpers.LoadImagesFromResources(asm, "Pie", ilPie.Images.Count);
+			images = DesignerHelpers.LoadImagesFromResources(asm, "Pie", 4);
 			DesignerHelpers.FillImageList(ilPie, images);
-			images = DesignerHelpers.LoadImagesFromResources(asm, "Polar", ilPolar.Images.Count);
+			images = DesignerHelpers.LoadImagesFromResources(asm, "Polar", 6);
 			DesignerHelpers.FillImageList(ilPolar, images);
 			ilGantt.ImageSize = new Size(64, 64); // high resolution
 			images = DesignerHelpers.LoadImagesFromResources(asm, "Gantt", 2);

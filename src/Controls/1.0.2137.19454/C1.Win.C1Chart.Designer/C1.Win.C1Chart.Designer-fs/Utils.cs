@@ -298,7 +298,7 @@ namespace C1.Win.C1Chart.Designer
 					}
 					break;
 				case Chart2DTypeEnum.XYPlot:
-					if (chartGroup.Use3D && chartGroup._chart._view.XYPlot.Angled)
+					if (chartGroup.Use3D && chartGroup._chart.ChartArea.PlotArea.View3D.HasDepthEffect)
 					{
 						rc = true;
 					}
@@ -330,7 +330,7 @@ namespace C1.Win.C1Chart.Designer
 			if (chartSeries.LineStyle.Pattern != LinePatternEnum.None)
 			{
 				Pen p = new Pen(chartSeries.LineStyle.Color, chartSeries.LineStyle.Thickness);
-				p.DashStyle = chartSeries.LineStyle.Pattern;
+				p.DashStyle = (DashStyle)chartSeries.LineStyle.Pattern;
 
 				g.DrawLine(p, 
 					(float)rc.X, 
@@ -423,6 +423,7 @@ namespace C1.Win.C1Chart.Designer
 
 		static string[] _tipTitlePolar = new string[2]{"X (Angle)", "Y (Radius)"};
 		static string[] _tipTitleRadar = new string[2]{"X (Item)", "Y (Radius)"};
+		static string[] _tipTitleGantt = new string[3]{"X", "Y (Start)", "Y1 (Finish)"};
 		static string[] _tipTitlleOthers = new string[2]{"X", "Y"};
 
 		public static string[] GetAxisLabels(Chart2DTypeEnum type)
@@ -444,6 +445,9 @@ namespace C1.Win.C1Chart.Designer
 
 				case Chart2DTypeEnum.Polar:
 					return _tipTitlePolar;
+
+				case Chart2DTypeEnum.Gantt:
+					return _tipTitleGantt;
 
 				default:
 					return _tipTitlleOthers;

@@ -17,7 +17,7 @@ namespace C1.Win.C1Chart.DataEditor
         private System.Windows.Forms.Button buttonOK;
         private System.Windows.Forms.Button buttonCancel;
         private System.ComponentModel.Container components;
-        private DataTable m_dataTable;
+        private DataTable m_dataTable = new DataTable();
         private System.Windows.Forms.Label lblMessage;
 		private int m_topOfWindow;
         private System.Globalization.CultureInfo m_formatInfo;

@@ -65,7 +65,7 @@ namespace C1.Win.C1Chart.DataEditor
 			ChartDataArray d = ((ChartDataArray)value);
 			string label = d.IndexName;
 			editor.Text = label + C1.Util.Localization.LocalizationStrings.DI(" data for series: ") + d.m_parent.Label;
-			if (d.m_arrayIndex.Equals(SeriesData.ArrayKind.XY))
+			if (d.m_arrayIndex.Equals(SeriesData.ArrayKind.Point))
 			{
 				DataArrayEditor[] columnData =
 					new DataArrayEditor[2] { getColumnData("X", typeof(float), d.m_parent.X),
@@ -81,7 +81,7 @@ namespace C1.Win.C1Chart.DataEditor
 			DataArrayEditor[] editData = (DataArrayEditor[])editor.editorColumnData;
 			ChartDataArray d = ((ChartDataArray)val);
 
-			if (d.m_arrayIndex.Equals(SeriesData.ArrayKind.XY))
+			if (d.m_arrayIndex.Equals(SeriesData.ArrayKind.Point))
 			{
 				d.m_parent.X.CopyDataIn(editData[0].DataArray);
 				d.m_parent.Y.CopyDataIn(editData[1].DataArray);

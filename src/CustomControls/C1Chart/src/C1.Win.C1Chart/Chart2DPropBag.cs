@@ -156,7 +156,7 @@ namespace C1.Win.C1Chart
 			get
 			{
 				if (this.m_owner != null)
-					return this.m_owner.ChartArea.m_bx.Serialization;
+					return this.m_owner.ChartArea.coreArea.Serialization;
 				else
 					return this.m_chartArea;
 			}
@@ -173,7 +173,7 @@ namespace C1.Win.C1Chart
 			get
 			{
 				if (this.m_owner != null)
-					return this.m_owner.ChartArea.Axes.CloneForSerialization();
+					return this.m_owner.ChartArea.Axes.ToSerializable();
 				else
 					return this.m_axes;
 			}
@@ -193,7 +193,7 @@ namespace C1.Win.C1Chart
 			get
 			{
 				if (this.m_owner != null)
-					return this.m_owner.ChartArea.m_bx.PlotArea.AlarmZones;
+					return this.m_owner.ChartArea.coreArea.PlotArea.AlarmZones;
 				else
 					return this.m_alarmZones;
 			}
@@ -236,13 +236,13 @@ namespace C1.Win.C1Chart
 
 			this.m_owner.Legend.baseLegend.fromOther(prox.m_legend.baseLegend);
 
-			this.m_owner.ChartArea.m_bx.Serialization				=	prox.ChartArea;
+			this.m_owner.ChartArea.coreArea.Serialization				=	prox.ChartArea;
 
-			this.m_owner.ChartArea.m_bx.PlotArea.AlarmZones.CopyFrom(prox.m_alarmZones);
+			this.m_owner.ChartArea.coreArea.PlotArea.AlarmZones.CopyFrom(prox.m_alarmZones);
 
-			this.m_owner.ChartArea.m_bx.AxisX.CopyFrom(prox.m_axes[0]._axis);
-			this.m_owner.ChartArea.m_bx.AxisY.CopyFrom(prox.m_axes[1]._axis);
-			this.m_owner.ChartArea.m_bx.AxisY2.CopyFrom(prox.m_axes[2]._axis);
+			this.m_owner.ChartArea.coreArea.AxisX.CopyFrom(prox.m_axes[0]._axis);
+			this.m_owner.ChartArea.coreArea.AxisY.CopyFrom(prox.m_axes[1]._axis);
+			this.m_owner.ChartArea.coreArea.AxisY2.CopyFrom(prox.m_axes[2]._axis);
 			
 			this.m_owner.ChartGroups.groupsCollection[0].fromOther(prox.m_groups[0]);
 			this.m_owner.ChartGroups.groupsCollection[1].fromOther(prox.m_groups[1]);

@@ -528,6 +528,48 @@ namespace C1.Win.C1Chart
 
 			return unknownBase;
 		}
+
+		/// <summary>
+		/// Stacks the points on the series set before: each y gets the previous curve's value
+		/// at its x added. Points flagged in flags (holes set to 0) become invalid.
+		/// </summary>
+		internal void decompose(ChartPoint[] arr, bool cubic, bool[] flags)
+		{
+			int len = arr.Length;
+			ChartPoint[] pts = new ChartPoint[len];
+			for (int i = 0; i < len; i++)
+			{
+				pts[i] = arr[i];
+				if (_vo != null)
+				{
+					_vo.ResetIndex();
+					pts[i].Y += _vo.Interpolate(arr[i].X);
+				}
+			}
+
+			_vo = new SplineInterpolator(pts, cubic);
+			_cubic = _vo.IsCubic;
+			_monotonic = _vo.IsMonotonic;
+			_points = _vo.GetPoints();
+			_pval = null;
+
+			if (flags != null)
+			{
+				// the interpolator sorts by x, equal x in original order: bring the flags into that order
+				int[] order = new int[len];
+				for (int i = 0; i < len; i++)
+					order[i] = i;
+				Array.Sort(order, delegate(int a, int b)
+				{
+					int c = pts[a].X.CompareTo(pts[b].X);
+					return (c != 0) ? c : a.CompareTo(b);
+				});
+
+				_pval = new bool[len];
+				for (int i = 0; i < len; i++)
+					_pval[i] = autoCubic(true, flags, order[i]);
+			}
+		}
 	}
 
 }

@@ -183,7 +183,7 @@ namespace C1.Util.Styles
 		/// <returns>Added custom Style object.</returns>
 		public Style AddStyle(string name)
 		{
-			return AddStyle(name, null);
+			return AddStyle(name, (Style)null);
 		}
 		/// <summary>
 		/// Adds a custom Style object to this style context.
@@ -191,7 +191,7 @@ namespace C1.Util.Styles
 		/// <returns>Added custom Style object.</returns>
 		public Style AddStyle()
 		{
-			return AddStyle(null, null);
+			return AddStyle(null, (Style)null);
 		}
 		/// <summary>
 		/// Removes a custom Style object from this style context.
@@ -337,7 +337,7 @@ namespace C1.Util.Styles
 				return null;
 			}
 
-			return new HatchBrush(hatchStyle, bgColor2, bgColor1);
+			return new HatchBrush((HatchStyle)hatchStyle, bgColor2, bgColor1);
 		}
 
 		/// <summary>

@@ -133,7 +133,7 @@ namespace C1.Win.C1Chart
 		{
 			if (_chartData != null && _chartData.ParentChart != null)
 			{
-				_chartData.ParentChart.refreshTrendLines = true;
+				_chartData.ParentChart.IsDirty = true;
 				_chartData.ParentChart.Invalidate();
 			}
 		}

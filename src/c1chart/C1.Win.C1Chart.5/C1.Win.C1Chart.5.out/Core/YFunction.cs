@@ -200,7 +200,7 @@ namespace C1.Win.C1Chart
 			{
 				if (this.autoMax && this.axis != null)
 				{
-					return this.axis.chartArea.AxisX.autoMax;
+					return this.axis.ChartArea.AxisX.Maximum;
 				}
 				else
 				{
@@ -250,7 +250,7 @@ namespace C1.Win.C1Chart
 			{
 				if (this.autoMin && this.axis != null)
 				{
-					return this.axis.chartArea.AxisX.autoMin;
+					return this.axis.ChartArea.AxisX.Minimum;
 				}
 				else
 				{
@@ -340,19 +340,19 @@ namespace C1.Win.C1Chart
 			if (!this.CodeValid && this.CodeText.Length > 0) return null;
             if (!this.CodeValid && this.customF == null && this.CalculateY == null) return null;
 
-			double maxx = autoMax ? axis.ChartArea.AxisX.Max : this.max;
-			double minx = autoMin ? axis.ChartArea.AxisX.Min : this.min;
+			double maxx = autoMax ? axis.ChartArea.AxisX.Maximum : this.max;
+			double minx = autoMin ? axis.ChartArea.AxisX.Minimum : this.min;
 			if (minx > maxx)
 			{
 				if (!this.autoMax)
 				{
 					this.autoMax = true;
-					maxx = axis.ChartArea.AxisX.Max;
+					maxx = axis.ChartArea.AxisX.Maximum;
 				}
 				if (!this.autoMin)
 				{
 					this.autoMin = true;
-					minx = axis.ChartArea.AxisX.Min;
+					minx = axis.ChartArea.AxisX.Minimum;
 				}
 			}
 			

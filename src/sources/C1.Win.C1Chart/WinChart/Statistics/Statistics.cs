@@ -10,7 +10,7 @@ namespace C1.Win.C1Chart
 			{
 				throw new ArgumentNullException("arr");
 			}
-			double[] values = arr.m_parent.m_cpdata.MH(arr.m_arrayIndex);
+			double[] values = arr.m_parent.m_cpdata.GetArray(arr.m_arrayIndex);
 			double hole = ToDouble(arr.Hole);
 			return MeanExcludingHole(values, hole);
 		}
@@ -90,7 +90,7 @@ namespace C1.Win.C1Chart
 			{
 				throw new ArgumentNullException("arr");
 			}
-			double[] values = arr.m_parent.m_cpdata.MH(arr.m_arrayIndex);
+			double[] values = arr.m_parent.m_cpdata.GetArray(arr.m_arrayIndex);
 			double hole = ToDouble(arr.Hole);
 			return MinExcludingHole(values, hole);
 		}
@@ -174,7 +174,7 @@ namespace C1.Win.C1Chart
 			{
 				throw new ArgumentNullException("arr");
 			}
-			double[] values = arr.m_parent.m_cpdata.MH(arr.m_arrayIndex);
+			double[] values = arr.m_parent.m_cpdata.GetArray(arr.m_arrayIndex);
 			double hole = ToDouble(arr.Hole);
 			return MaxExcludingHole(values, hole);
 		}
@@ -258,7 +258,7 @@ namespace C1.Win.C1Chart
 			{
 				throw new ArgumentNullException("arr");
 			}
-			double[] values = arr.m_parent.m_cpdata.MH(arr.m_arrayIndex);
+			double[] values = arr.m_parent.m_cpdata.GetArray(arr.m_arrayIndex);
 			double hole = ToDouble(arr.Hole);
 			return VarianceExcludingHole(values, hole);
 		}
@@ -394,7 +394,7 @@ namespace C1.Win.C1Chart
 			{
 				throw new ArgumentNullException("arr");
 			}
-			double[] values = arr.m_parent.m_cpdata.MH(arr.m_arrayIndex);
+			double[] values = arr.m_parent.m_cpdata.GetArray(arr.m_arrayIndex);
 			double hole = ToDouble(arr.Hole);
 			return StdDevExcludingHole(values, hole);
 		}

@@ -391,7 +391,7 @@ namespace C1.Win.C1ChartBase
 			{
 				paintingBackground = true;
 
-				if (!DesignMode && (m_ctrlStyle.Border.aur > 0 || !m_ctrlStyle.Opaque))
+				if (!DesignMode && (m_ctrlStyle.Border.CornerRadius > 0 || !m_ctrlStyle.Opaque))
 				{
 					updatingFromStyle=true;
 					Color tmpC = BackColor;
@@ -443,7 +443,7 @@ namespace C1.Win.C1ChartBase
 
 							PaintEventArgs dblE = new PaintEventArgs(dblGraphics, e.ClipRectangle);
 
-							if (m_ctrlStyle.Border.aur > 0 || !m_ctrlStyle.Opaque)
+							if (m_ctrlStyle.Border.CornerRadius > 0 || !m_ctrlStyle.Opaque)
 							{
 								updatingFromStyle=true;
 								Color tmpC = BackColor;
@@ -858,7 +858,7 @@ namespace C1.Win.C1ChartBase
 
 		internal virtual void PrintScaled(ScaleKind a)
 		{
-			chartPrintHelper.PrintScaled(a);   
+			chartPrintHelper.PrintWithScale(a);   
 		}
 
 		/// <summary>

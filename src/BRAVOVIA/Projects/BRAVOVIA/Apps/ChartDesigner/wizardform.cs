@@ -409,7 +409,7 @@ namespace C1.Win.C1Chart.Designer
             {
                 btnStyleFC.CurrentColor = m_style.ForeColor;
                 btnStyleFill.CurrentStyle = m_style;
-                btnStyleBorder.CurrentStyle = m_style;
+                btnStyleBorder.AssignedStyle = m_style;
                 btnStyleFont.CurrentFont = m_style.Font;
                 if (title != null)
                 {
@@ -429,7 +429,7 @@ namespace C1.Win.C1Chart.Designer
             {
                 m_style.ForeColor = btnStyleFC.CurrentColor;
                 btnStyleFill.ApplyFill(m_style);
-                btnStyleBorder.ApplyBorder(m_style);
+                btnStyleBorder.ApplyBorderTo(m_style);
                 m_style.Font = btnStyleFont.CurrentFont;
                 if (title != null)
                 {
@@ -622,7 +622,7 @@ namespace C1.Win.C1Chart.Designer
             if (lbDataSeries.SelectedIndex >= 0)
             {
                 ChartDataSeries ser = Group.ChartData[lbDataSeries.SelectedIndex];
-                ser.LineStyle.Color = btnLine.SelectedLineColor;
+                ser.LineStyle.Color = btnLine.LineColor;
                 ser.LineStyle.Pattern = btnLine.LinePattern;
                 ser.LineStyle.Thickness = btnLine.LineThickness;
                 RefreshSeries();
@@ -754,7 +754,7 @@ namespace C1.Win.C1Chart.Designer
             {
                 if (val != null)
                 {
-                    m_chart.DataSource = System.Web.UI.Design.DesignTimeData.GetSelectedDataSource(m_originalChart.m_webChart, val.ToString());
+                    m_chart.DataSource = System.Web.UI.Design.DesignTimeData.GetSelectedDataSource((IComponent)m_originalChart.m_webChart, val.ToString());
                 }
                 else
                 {

@@ -32,6 +32,33 @@ namespace C1.Win.C1ChartBase
 
 		#endregion
 
+		internal baseChartRect()
+			: this(null, null)
+		{
+		}
+
+		public baseChartRect(baseChartStyle c1Style)
+			: this(c1Style, null)
+		{
+		}
+
+		public baseChartRect(baseChartStyle c1Style, iChartRect ctrl)
+		{
+			m_text = "";
+			m_locationDefault = new Point(-1, -1);
+			m_sizeDefault = new Size(-1, -1);
+			m_rectMargin = 5;
+			m_rectMarginPercent = 2;
+			m_sizeWithBorders = true;
+			m_margin = new baseChartMargin(this);
+			m_owner = ctrl;
+			if (c1Style != null)
+			{
+				m_ChartStyle = c1Style;
+				m_ChartStyle.StyleChanged += OnStyleChanged;
+			}
+		}
+
 		internal void fromOther(baseChartRect other)
 		{
 			if (other == null)
