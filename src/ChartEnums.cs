@@ -161,46 +161,6 @@ namespace C1.Win.C1Chart
 	}
 
 	/// <summary>
-	/// Side of the chart area an axis is placed on; the public face of C1.Win.C1ChartBase.CompassEnum.
-	/// </summary>
-	public enum CompassEnum
-	{
-		North,
-		South,
-		East,
-		West
-	}
-
-	/// <summary>
-	/// Format of the axis annotation; the public face of C1.Win.C1ChartBase.AnnotationFormatEnum.
-	/// </summary>
-	public enum FormatEnum
-	{
-		NumericManual,
-		NumericCurrency,
-		NumericGeneral,
-		NumericExponential,
-		NumericPercentage,
-		NumericRoundtrip,
-		NumericHexadecimal,
-		DateManual,
-		DateShort,
-		DateLong,
-		DateFullShortTime,
-		DateFull,
-		DateGeneralShortTime,
-		DateGeneral,
-		DateMonth,
-		DateRFC1123,
-		DateSortable,
-		DateShortTime,
-		DateLongTime,
-		DateUniversalSortable,
-		DateUniversal,
-		DateYear
-	}
-
-	/// <summary>
 	/// Placement of the tick labels of an axis.
 	/// </summary>
 	public enum TickLabelsEnum
@@ -455,10 +415,10 @@ namespace C1.Win.C1Chart
 		Logarithmic,
 		Power,
 		Fourier,
+		MovingAverage,
 		Average,
 		Minimum,
-		Maximum,
-		MovingAverage
+		Maximum
 	}
 
 	/// <summary>

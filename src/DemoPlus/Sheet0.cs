@@ -7,6 +7,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Design;
 using System.Reflection;
 using C1.Util.Localization;
+using C1.Win.C1ChartBase;
 
 namespace C1.Win.C1Chart
 {
@@ -468,7 +469,7 @@ namespace C1.Win.C1Chart
 			Type axiType = context.Instance.GetType();
 			if (axiType.ToString().Equals("C1.Win.C1Chart.Axis"))
 			{
-				m_type = axiType.Assembly.CreateInstance ("C1.Win.C1Chart.CompassEnum").GetType();
+				m_type = axiType.Assembly.CreateInstance ("C1.Win.C1ChartBase.CompassEnum").GetType();
 
 				object axis = context.Instance;
 				MethodInfo mi = axiType.GetMethod ("getAxisCompassEditorInfo");

@@ -31,7 +31,7 @@ namespace C1.Win.C1Chart {
         [RefreshProperties(RefreshProperties.Repaint)]
         [Editor(typeof(C1.Win.C1Chart.AxisCompassEditor), typeof(UITypeEditor))]
         [LocalizedDescription("Gets or sets the side of the chart area the axis is placed on")]
-        public CompassEnum Compass {
+        public C1.Win.C1ChartBase.CompassEnum Compass {
             get { return _axis.Compass2; }
             set { _axis.Compass2 = value; }
         }
@@ -222,10 +222,10 @@ namespace C1.Win.C1Chart {
             set { _axis.TickLabelsPlacement = value; }
         }
 
-        [XmlAttribute, DefaultValue(FormatEnum.NumericGeneral)]
+        [XmlAttribute, DefaultValue(C1.Win.C1ChartBase.AnnotationFormatEnum.NumericGeneral)]
         [RefreshProperties(RefreshProperties.Repaint)]
         [LocalizedDescription("Gets or sets the annotation format")]
-        public FormatEnum AnnoFormat {
+        public C1.Win.C1ChartBase.AnnotationFormatEnum AnnoFormat {
             get { return _axis.AnnoFormat; }
             set { _axis.AnnoFormat = value; }
         }

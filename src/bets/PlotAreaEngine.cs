@@ -412,7 +412,7 @@ namespace C1.Win.C1Chart
 										{
 											GraphicsPath path = new GraphicsPath();
 
-											if ((fitType == FitTypeEnum.None) || (points.Length < 4))
+											if ((fitType == FitTypeEnum.Line) || (points.Length < 4))
 											{
 												path.AddLines(points);
 											}
@@ -823,7 +823,7 @@ namespace C1.Win.C1Chart
 											path.StartFigure();
 										}
 
-										if ((fitType == FitTypeEnum.None) || (points.Length < 4))
+										if ((fitType == FitTypeEnum.Line) || (points.Length < 4))
 										{
 											path.AddLines(points);
 										}

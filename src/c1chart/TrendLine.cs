@@ -70,7 +70,7 @@ namespace C1.Win.C1Chart
 		private static string[] _kwords = new string[] {"#DSLABEL","#TRENDTYPE","#SHORTTRENDTYPE","#NTERMS","#PERIOD"};
 		private static string _kword_coeff = "#COEFF";
 		private static string _kword_formula = "#FORMULA";
-		private static string[] _shorttrend = new string[] {"Poly", "Expo", "Ln", "Pow", "Fourier", "MovAvg", "Avg", "Min", "Min"};
+		private static string[] _shorttrend = new string[] {"Poly", "Expo", "Ln", "Pow", "Fourier", "MovAvg", "Avg", "Min", "Max"};
 		
 		private CurveFit _regression = new CurveFit(); 
 		
@@ -423,8 +423,7 @@ namespace C1.Win.C1Chart
 
 			if (pts != null)
 			{
-				Pen pen = new Pen(_lstyle.Color, (float)_lstyle.Thickness);
-				pen.DashStyle = (DashStyle)_lstyle.Pattern;
+				Pen pen = _lstyle.BuildPen(true);
 				pen.LineJoin = LineJoin.Round;
 				
 				if (ownClipping) 

@@ -150,6 +150,12 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		{
 			_children.Add(d);
 		}
+
+		/// <summary>Children appended, in order (read by the engine that lays the area out).</summary>
+		public IList<IDrawel> Children
+		{
+			get { return _children; }
+		}
 	}
 
 	/// <summary>Image drawel made by PrintAsmbProxy.</summary>

@@ -79,7 +79,7 @@ public class baseChartBorder
         set
         {
             if (value == BorderStyleEnum.None) {
-                RemoveBorder();
+                if (_inherits) RemoveBorder(); else m_border = new Border();
                 return;
             }
             object oldv = m_border.BorderStyle;

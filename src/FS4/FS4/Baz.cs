@@ -1,6 +1,7 @@
 namespace C1.Win.C1Chart
 {
     using C1.Util.Localization;
+    using C1.Win.C1ChartBase;
     using System;
     using System.ComponentModel;
     using System.Drawing;
@@ -476,13 +477,13 @@ namespace C1.Win.C1Chart
                 }
                 switch (this.AnnoFormat)
                 {
-                    case FormatEnum.NumericManual:
-                    case FormatEnum.NumericCurrency:
-                    case FormatEnum.NumericGeneral:
-                    case FormatEnum.NumericExponential:
-                    case FormatEnum.NumericPercentage:
-                    case FormatEnum.NumericRoundtrip:
-                    case FormatEnum.NumericHexadecimal:
+                    case C1.Win.C1ChartBase.AnnotationFormatEnum.NumericManual:
+                    case C1.Win.C1ChartBase.AnnotationFormatEnum.NumericCurrency:
+                    case C1.Win.C1ChartBase.AnnotationFormatEnum.NumericGeneral:
+                    case C1.Win.C1ChartBase.AnnotationFormatEnum.NumericExponential:
+                    case C1.Win.C1ChartBase.AnnotationFormatEnum.NumericPercentage:
+                    case C1.Win.C1ChartBase.AnnotationFormatEnum.NumericRoundtrip:
+                    case C1.Win.C1ChartBase.AnnotationFormatEnum.NumericHexadecimal:
                         return false;
                 }
                 return true;
@@ -683,7 +684,7 @@ namespace C1.Win.C1Chart
             if (dateFormat)
             {
                 format = this.AnnoFormatString;
-                if ((this.AnnoFormat == FormatEnum.DateManual) && (format.Length == 0))
+                if ((this.AnnoFormat == C1.Win.C1ChartBase.AnnotationFormatEnum.DateManual) && (format.Length == 0))
                 {
                     format = C1.Win.C1ChartBase.DateAxisSteps.GetDateFormat(this.MaxValue, this.MinValue);
                     this.Annotation.DefaultAnnoFormatString = format;
@@ -1605,11 +1606,11 @@ namespace C1.Win.C1Chart
         }
 
         [RefreshProperties(RefreshProperties.Repaint), LocalizedDescription("Gets or sets the annotation format")]
-        public virtual FormatEnum AnnoFormat
+        public virtual C1.Win.C1ChartBase.AnnotationFormatEnum AnnoFormat
         {
             get
             {
-                return (FormatEnum)this.Annotation.AnnoFormat;
+                return (C1.Win.C1ChartBase.AnnotationFormatEnum)this.Annotation.AnnoFormat;
             }
             set
             {
@@ -3117,7 +3118,7 @@ namespace C1.Win.C1Chart
                         {
                             labelRect = this.MeasureAnnotation(g, this.ValueLabelsList.GetLabelText(i), tickRect);
                         }
-                        else if (stacked100 && (this.AnnoFormat == FormatEnum.NumericGeneral))
+                        else if (stacked100 && (this.AnnoFormat == C1.Win.C1ChartBase.AnnotationFormatEnum.NumericGeneral))
                         {
                             labelRect = this.MeasureAnnotation(g, this.FormatPercent(value), tickRect);
                         }
@@ -4013,7 +4014,7 @@ namespace C1.Win.C1Chart
                             brush.Color = label.Color;
                         }
                     }
-                    else if (stacked100 && (this.AnnoFormat == FormatEnum.NumericGeneral))
+                    else if (stacked100 && (this.AnnoFormat == C1.Win.C1ChartBase.AnnotationFormatEnum.NumericGeneral))
                     {
                         text = this.FormatPercent(value);
                     }

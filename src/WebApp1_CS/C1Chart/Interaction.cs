@@ -250,7 +250,7 @@ namespace C1.Win.C1Chart
 
 			ChartModeEnum action = Actions.FindAction(e);
 			
-			if (action != ChartModeEnum.ObjectRotation && _chart.OwnerChart.ChartGroups.HasAny3DPlot)
+			if (action != ChartModeEnum.ObjectRotation && _chart.PlotAreaView.HasBorder3D)
 				return;
 
 			if (action != ChartModeEnum.None)
@@ -460,7 +460,7 @@ namespace C1.Win.C1Chart
 											newRangeX = this._minDeltaX;
 										
 										tea.MinX = x - offsetX * newRangeX;
-										tea.MaxX = this._chart.AxisX.Minimum + newRangeX;
+										tea.MaxX = tea.MinX + newRangeX;
 									}
 
 									if (enableY)
@@ -473,7 +473,7 @@ namespace C1.Win.C1Chart
 											newRangeY = this._minDeltaY;
 
 										tea.MinY = y - offsetY * newRangeY;
-										tea.MaxY =  this._chart.AxisY.Minimum + newRangeY;
+										tea.MaxY =  tea.MinY + newRangeY;
 									}
 								}
 							}
@@ -488,7 +488,7 @@ namespace C1.Win.C1Chart
 									newRangeY = this._minDeltaY2;
 
 								tea.MinY2 = y - offsetY * newRangeY;
-								tea.MaxY2 =  this._chart.AxisY2.Minimum + newRangeY;
+								tea.MaxY2 =  tea.MinY2 + newRangeY;
 							}
 
 							_chart.OwnerChart.OnTransform(this, tea);

@@ -178,7 +178,7 @@ namespace C1.Win.C1Chart {
                                         RectangleF mexaux = GetSeriesBoundsToValue( series, valueForBase );
                                         if( mexaux.IsEmpty )
                                             mexaux = Bounds;
-                                        else if( series.FitType != FitTypeEnum.None )
+                                        else if( series.FitType != FitTypeEnum.Line )
                                             mexaux.Inflate( 2, 2 );
                                         eddsa = new DrawDataSeriesEventArgs( Index, index, mexaux );
                                         Chart.OnDrawDataSeries( series, eddsa );
@@ -208,7 +208,7 @@ namespace C1.Win.C1Chart {
                                             {
                                                 // fill area
                                                 GraphicsPath path = new GraphicsPath();
-                                                if( ft == FitTypeEnum.None || pts.Length < 4 )
+                                                if( ft == FitTypeEnum.Line || pts.Length < 4 )
                                                 {
                                                     path.StartFigure();
                                                     path.AddLines( pts );
@@ -355,7 +355,7 @@ namespace C1.Win.C1Chart {
 									if( pts.Length > 1 )
 									{
 										GraphicsPath path = new GraphicsPath();
-										if( ft == FitTypeEnum.None || pts.Length < 4 )
+										if( ft == FitTypeEnum.Line || pts.Length < 4 )
 										{
 											path.StartFigure();
 											path.AddLines( pts );

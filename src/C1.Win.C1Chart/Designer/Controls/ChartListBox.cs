@@ -19,7 +19,7 @@ namespace C1.Win.C1Chart.Designer
 		internal bool awd = true;
 
 		/// <summary>
-		/// The images of the items, by item index.
+		/// The images of the items, by item index; setting them makes one item an image.
 		/// </summary>
 		public ImageList Images
 		{
@@ -27,6 +27,13 @@ namespace C1.Win.C1Chart.Designer
 			set
 			{
 				_images = value;
+				if (value != null)
+				{
+					// one item an image: the subtype lists change their images with the chart type
+					Items.Clear();
+					for (int i = 1; i <= value.Images.Count; i++)
+						Items.Add(i.ToString());
+				}
 				Invalidate();
 			}
 		}

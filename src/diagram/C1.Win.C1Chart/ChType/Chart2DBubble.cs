@@ -79,8 +79,10 @@ namespace C1.Win.C1Chart
 				sv /= this.valueRange;
 			}
 
-			sv *= this.BubbleScale;
-			sv += this.BubbleMinimumSize;
+			if(this.Group.Bubble.EncodingMethod == BubbleMethodEnum.Area)
+				sv = Math.Sqrt(this.BubbleMinimumSize * this.BubbleMinimumSize + sv * (this.BubbleMaximumSize * this.BubbleMaximumSize - this.BubbleMinimumSize * this.BubbleMinimumSize));
+			else
+				sv = sv * this.BubbleScale + this.BubbleMinimumSize;
     
 			Size plotAreaSize = this.RenderContext.Size;
     

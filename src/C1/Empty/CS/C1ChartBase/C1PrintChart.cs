@@ -172,7 +172,7 @@ namespace C1.Win.C1ChartBase
 
 			System.Drawing.Size size = new System.Drawing.Size(wid, hit);
 
-			System.Drawing.Image img = new System.Drawing.Bitmap(chart.RenderImageSized(size));
+			System.Drawing.Image img = new System.Drawing.Bitmap(chart.RenderImageInFormat(System.Drawing.Imaging.ImageFormat.Png, size));
 			System.Drawing.GraphicsUnit unit = System.Drawing.GraphicsUnit.Pixel;
 			System.Drawing.RectangleF bounds = img.GetBounds(ref unit);
 			IDrawelImage imageDrawel =

@@ -65,8 +65,6 @@ namespace C1.Win.C1Chart
 		private bool plotOverData = true;
 		private ChartLineStyle lineStyle = new ChartLineStyle();
 		private FunctionsCollection collection = null;
-		private FunctionCodeTypeEnum codeType = FunctionCodeTypeEnum.Formula;
-		private FunctionCodeLanguageEnum codeLanguage = FunctionCodeLanguageEnum.CSharp;
 		private FunctionCompiler compiler = null;
 
 		#endregion
@@ -164,42 +162,6 @@ namespace C1.Win.C1Chart
 					this.lineStyle = value;
 					if (this.lineStyle != null)
 						this.lineStyle.SetNotifier(this);
-					NotifyChanges();
-				}
-			}
-		}
-
-		/// <summary>
-		/// Gets or sets the kind of the function code: a formula, the body of a method or a whole compilation unit.
-		/// </summary>
-		[LocalizedCategory("Code"), DefaultValue(FunctionCodeTypeEnum.Formula), RefreshProperties(RefreshProperties.All)]
-		public FunctionCodeTypeEnum CodeType
-		{
-			get { return this.codeType; }
-			set
-			{
-				if (value != this.codeType)
-				{
-					this.codeType = value;
-					Recompile();
-					NotifyChanges();
-				}
-			}
-		}
-
-		/// <summary>
-		/// Gets or sets the language of the function code.
-		/// </summary>
-		[LocalizedCategory("Code"), DefaultValue(FunctionCodeLanguageEnum.CSharp), RefreshProperties(RefreshProperties.All)]
-		public FunctionCodeLanguageEnum CodeLanguage
-		{
-			get { return this.codeLanguage; }
-			set
-			{
-				if (value != this.codeLanguage)
-				{
-					this.codeLanguage = value;
-					Recompile();
 					NotifyChanges();
 				}
 			}
@@ -319,7 +281,7 @@ namespace C1.Win.C1Chart
 				return null;
 			if (this.compiler == null)
 				this.compiler = new FunctionCompiler();
-			return this.compiler.Compile(this.codeLanguage, this.codeType, code, var, null, prefix, false);
+			return this.compiler.Compile(FunctionCodeLanguageEnum.CSharp, FunctionCodeTypeEnum.Formula, code, var, null, prefix, false);
 		}
 
 		// value of the function at x: the custom function object first, then the compiled code, then the event

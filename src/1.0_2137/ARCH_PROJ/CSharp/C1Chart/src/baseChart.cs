@@ -31,6 +31,9 @@ namespace C1.Win.C1ChartBase
 		public override void SetBaseAttributes()
 		{
 			base.SetBaseAttributes();
+			GetBaseStyle().SetAttribute(StyleAttributesEnum.AlignVert, AlignVertEnum.Center);
+			GetBaseStyle().SetAttribute(StyleAttributesEnum.AlignHorz, AlignHorzEnum.Center);
+			GetBaseStyle().SetAttribute(StyleAttributesEnum.AlignImage, AlignImageEnum.Center);
 		}
 	}
 

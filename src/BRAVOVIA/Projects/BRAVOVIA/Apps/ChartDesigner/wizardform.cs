@@ -100,7 +100,7 @@ namespace C1.Win.C1Chart.Designer
                 return;
             updatingAxis = true;
             if (cboxAxFmt.Items.Count == 0)
-                cboxAxFmt.Items.AddRange(Enum.GetNames(typeof(FormatEnum)));
+                cboxAxFmt.Items.AddRange(Enum.GetNames(typeof(C1.Win.C1ChartBase.AnnotationFormatEnum)));
             if (cboxAxMethod.Items.Count == 0)
                 cboxAxMethod.Items.AddRange(Enum.GetNames(typeof(AnnotationMethodEnum)));
             if (fromChart)
@@ -163,7 +163,7 @@ namespace C1.Win.C1Chart.Designer
                     m_axis.Origin = double.Parse(tbAxOrigin.Text);
                 m_axis.ForeColor = btnAxColor.CurrentColor;
                 m_axis.Text = tbAxTitle.Text;
-                m_axis.AnnoFormat = (FormatEnum)Enum.Parse(typeof(FormatEnum), cboxAxFmt.SelectedItem as string);
+                m_axis.AnnoFormat = (C1.Win.C1ChartBase.AnnotationFormatEnum)Enum.Parse(typeof(C1.Win.C1ChartBase.AnnotationFormatEnum), cboxAxFmt.SelectedItem as string);
                 m_axis.AnnoMethod = (AnnotationMethodEnum)Enum.Parse(typeof(AnnotationMethodEnum), cboxAxMethod.SelectedItem as string);
                 m_axis.AnnoFormatString = tbAxFMT.Text;
                 m_axis.AnnotationRotation = (int)udAxAnnoRot.Value;

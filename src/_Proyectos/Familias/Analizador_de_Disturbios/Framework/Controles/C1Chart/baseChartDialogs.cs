@@ -103,9 +103,7 @@ namespace C1.Win.C1ChartBase
 			if (m_size.Width == 0 || m_size.Height == 0)
 				return null;
 			Rectangle rr = new Rectangle(Point.Empty, m_size);
-			System.Drawing.Imaging.Metafile metaMap = getMeta(null, rr);
-			//	The only way you can draw a metafile meta to another surface is 
-			//	to create a graphics surface for the meta
+			Image metaMap = new Bitmap(m_size.Width, m_size.Height);
 			if (metaMap != null)
 			{
 				Graphics g = null;
