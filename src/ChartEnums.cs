@@ -244,6 +244,7 @@ namespace C1.Win.C1Chart
 	public enum ChartRegionEnum
 	{
 		None = 0,
+		Chart = 1,
 		Header = 2,
 		Footer = 3,
 		Legend = 4,

@@ -29,8 +29,9 @@ namespace C1.Win.C1Chart.Tests
 				chart.Draw(g, new Rectangle(Point.Empty, bmp.Size));
 			if (name != null)
 			{
-				System.IO.Directory.CreateDirectory("/tmp/axes/png");
-				bmp.Save("/tmp/axes/png/" + name + ".png");
+				string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "c1chart-tests");
+				System.IO.Directory.CreateDirectory(dir);
+				bmp.Save(System.IO.Path.Combine(dir, name + ".png"));
 			}
 			return bmp;
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.C1Chart;
@@ -47,8 +48,9 @@ namespace C1.Win.C1Chart.Tests
 			using (var bmp = new Bitmap(chart.Width, chart.Height))
 			{
 				chart.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
-				System.IO.Directory.CreateDirectory("/tmp/axes/png");
-				bmp.Save("/tmp/axes/png/" + name + ".png");
+				string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "c1chart-tests");
+				System.IO.Directory.CreateDirectory(dir);
+				bmp.Save(System.IO.Path.Combine(dir, name + ".png"));
 			}
 		}
 
@@ -253,33 +255,270 @@ namespace C1.Win.C1Chart.Tests
 			}
 		}
 
+		// Alignment puts the bar next to the axis line (labels beyond it), after the labels, or at the far edge; Buttons picks its buttons; Flat draws a dark track.
 		[Theory]
-		[InlineData(StringAlignment.Near)]
-		[InlineData(StringAlignment.Center)]
-		[InlineData(StringAlignment.Far)]
-		public void ExploreAlign(StringAlignment a)
+		[InlineData(StringAlignment.Near, AxisScrollBarButtonFlags.ScaleAndScrollButtons, ScrollBarAppearanceEnum.Normal)]
+		[InlineData(StringAlignment.Center, AxisScrollBarButtonFlags.ScrollButtons, ScrollBarAppearanceEnum.Flat)]
+		[InlineData(StringAlignment.Far, AxisScrollBarButtonFlags.ScaleAndScrollButtons, ScrollBarAppearanceEnum.Normal)]
+		public void ScrollBarAlignmentButtonsAndAppearance(StringAlignment alignment, AxisScrollBarButtonFlags buttons, ScrollBarAppearanceEnum appearance)
 		{
 			using (var form = new Form())
 			{
 				TestChart chart = Show(form, new double[] { 0, 50, 100 }, new double[] { 0, 100, 50 });
-				foreach (Axis ax in new[] { chart.ChartArea.AxisX, chart.ChartArea.AxisY })
-				{
-					AxisScrollBar bar = ax.ScrollBar;
-					bar.Visible = true;
-					bar.Min = 0;
-					bar.Max = 100;
-					bar.Scale = 0.3;
-					bar.Value = 0.2;
-					bar.Alignment = a;
-					bar.Appearance = ScrollBarAppearanceEnum.Flat;
-					bar.Buttons = AxisScrollBarButtonFlags.ScrollButtons;
-				}
-				chart.ChartArea.AxisY.Reversed = true;
-				chart.ChartArea.AxisY.Text = "Y title";
-				chart.ChartArea.AxisX.Text = "X title";
+				Axis ax = chart.ChartArea.AxisX;
+				ax.Text = "X title";
+				AxisScrollBar bar = ax.ScrollBar;
+				bar.Visible = true;
+				bar.Scale = 0.5;
+				bar.Alignment = alignment;
+				bar.Buttons = buttons;
+				bar.Appearance = appearance;
 				Paint(chart);
-				Save(chart, "align" + a);
-				Console.WriteLine("{0} less {1} greater {2} plot {3} {4}", a, Part(chart.ChartArea.AxisX.ScrollBar, 0), Part(chart.ChartArea.AxisX.ScrollBar, 1), chart.ChartArea.PlotArea.Location, chart.ChartArea.PlotArea.Size);
+				Save(chart, "align" + alignment);
+				Rectangle plot = new Rectangle(chart.ChartArea.PlotArea.Location, chart.ChartArea.PlotArea.Size);
+				Rectangle less = Part(bar, 0), greater = Part(bar, 1);
+				Assert.InRange(greater.Right - plot.Right, -2, 2);
+				Assert.InRange(less.Left - plot.Left - (buttons == AxisScrollBarButtonFlags.ScrollButtons ? 0 : bar.Size), -2, 2);
+				using (var bmp = new Bitmap(chart.Width, chart.Height))
+				{
+					chart.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+					Color track = appearance == ScrollBarAppearanceEnum.Flat ? SystemColors.ControlDark : SystemColors.ScrollBar;
+					Assert.Equal(track.ToArgb(), bmp.GetPixel(Mid(Part(bar, 3)).X, Mid(Part(bar, 3)).Y).ToArgb());
+					Func<int, int, int> dark = (top, bottom) =>
+					{
+						int n = 0;
+						for (int y = Math.Max(top, 0); y < Math.Min(bottom, bmp.Height); y++)
+							for (int x = plot.Left + 40; x < plot.Right - 40; x++)
+								if (bmp.GetPixel(x, y).GetBrightness() < 0.4f)
+									n++;
+						return n;
+					};
+					switch (alignment)
+					{
+						case StringAlignment.Near:
+							Assert.InRange(less.Top - plot.Bottom, -1, 2);
+							Assert.Equal(0, dark(less.Bottom, less.Bottom + 4));          // the labels stand beyond the bar, whole
+							Assert.True(dark(less.Bottom + 4, less.Bottom + 24) > 20);
+							break;
+						case StringAlignment.Center:
+							Assert.True(dark(plot.Bottom + 8, less.Top) > 20);             // the labels, before the bar
+							Assert.True(dark(less.Bottom + 1, chart.Height) > 20);         // the title, beyond it
+							break;
+						case StringAlignment.Far:
+							Assert.True(dark(plot.Bottom + 8, less.Top) > 40);             // labels and title before the bar
+							Assert.InRange(chart.Height - less.Bottom, 0, 12);
+							break;
+					}
+				}
+			}
+		}
+
+		// A vertical bar: its upper button scrolls up the axis, or down a reversed one; the arrow keys scroll when ScrollKeys says so.
+		[Fact]
+		public void VerticalBarAndArrowKeys()
+		{
+			using (var form = new Form())
+			{
+				TestChart chart = Show(form, new double[] { 0, 50, 100 }, new double[] { 0, 100, 50 });
+				Axis ax = chart.ChartArea.AxisX, ay = chart.ChartArea.AxisY;
+				AxisScrollBar bar = ay.ScrollBar;
+				bar.Visible = true;
+				bar.Min = 0;
+				bar.Max = 100;
+				bar.Scale = 0.5;
+				bar.Value = 0.5;
+				Paint(chart);
+				Rectangle upper = Part(bar, 1);
+				Assert.True(upper.Top < Part(bar, 0).Top);
+				chart.Down(Mid(upper)); chart.Up(Mid(upper));
+				Assert.Equal(30, ay.Min, 6);
+				ay.Reversed = true;
+				Paint(chart);
+				chart.Down(Mid(upper)); chart.Up(Mid(upper));
+				Assert.Equal(25, ay.Min, 6);
+
+				// keys: nothing until ScrollKeys is set, then each axis takes the arrows of its direction
+				ax.ScrollBar.Visible = true;
+				ax.ScrollBar.Scale = 0.5;
+				Paint(chart);
+				double x0 = ax.Min;
+				Assert.False(chart.InputKey(Keys.Right));
+				chart.Key(Keys.Right);
+				Assert.Equal(x0, ax.Min);
+				ax.ScrollBar.ScrollKeys = ScrollKeyFlags.Arrows;
+				ax.ScrollBar.Step = 0.2;
+				bar.ScrollKeys = ScrollKeyFlags.Arrows;
+				Assert.True(chart.InputKey(Keys.Right));
+				chart.Key(Keys.Right);
+				Assert.Equal(x0 + 10, ax.Min, 6);
+				chart.Key(Keys.Up);
+				Assert.Equal(x0 + 10, ax.Min, 6);
+				Assert.Equal(20, ay.Min, 6);    // reversed: Up goes down the values
+				chart.Key(Keys.Left);
+				Assert.Equal(x0, ax.Min, 6);
+				Paint(chart);
+				Save(chart, "verticalbar");
+			}
+		}
+
+		// The scale button's menu sets the Scale; a zoom moves the bar to the zoomed part of its range.
+		[Fact]
+		public void ScaleMenuAndZoomSetTheScale()
+		{
+			using (var form = new Form())
+			{
+				TestChart chart = Show(form, new double[] { 0, 50, 100 }, new double[] { 0, 100, 50 });
+				Axis ax = chart.ChartArea.AxisX;
+				AxisScrollBar bar = ax.ScrollBar;
+				bar.Visible = true;
+				bar.Min = 0;
+				bar.Max = 100;
+				Paint(chart);
+				Assert.Equal(new[] { "1:1", "1:2", "1:5", "1:10" }, new[] { 0, 1, 2, 3 }.Select(i => bar.ScaleMenuItems[i].Text));
+				var menu = (ContextMenu)typeof(AxisScrollBar).GetProperty("ContextMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bar);
+				menu.MenuItems[2].PerformClick();
+				Assert.Equal(0.2, bar.Scale);
+				Assert.Equal(20, ax.Max - ax.Min, 6);
+				Paint(chart);
+				Save(chart, "scalemenu");
+
+				chart.Interaction.Enabled = true;
+				Unmodified(chart, "Zoom");
+				chart.Drag(At(chart, 5, 20), At(chart, 15, 80));
+				Assert.InRange(bar.Scale, 0.099, 0.101);
+				Assert.InRange(bar.Value, 0.05 / 0.9 - 0.002, 0.05 / 0.9 + 0.002);
+				Assert.InRange(ax.Min, 4.9, 5.1);
+				Assert.InRange(ax.Max, 14.9, 15.1);
+			}
+		}
+
+		// header, footer, legend, a label, two series in group 0 and one in group 1 (on Y2)
+		static TestChart ShowFull(Form form)
+		{
+			TestChart chart = Show(form, Xs, Ys);
+			chart.Header.Text = "Header";
+			chart.Header.Visible = true;
+			chart.Footer.Text = "Footer";
+			chart.Footer.Visible = true;
+			chart.Legend.Visible = true;
+			ChartDataSeries s = chart.ChartGroups[0].ChartData.SeriesList.AddNewSeries();
+			s.X.CopyDataIn(new double[] { 1, 3, 5 });
+			s.Y.CopyDataIn(new double[] { 20, 30, 10 });
+			s = chart.ChartGroups[1].ChartData.SeriesList.AddNewSeries();
+			s.X.CopyDataIn(new double[] { 1, 5 });
+			s.Y.CopyDataIn(new double[] { 100, 500 });
+			Label label = chart.ChartLabels.LabelsCollection.AddNewLabel();
+			label.Text = "A label";
+			label.AttachMethod = AttachMethodEnum.Coordinate;
+			label.AttachMethodData.X = 150;
+			label.AttachMethodData.Y = 100;
+			label.Visible = true;
+			Paint(chart);
+			Save(chart, "hit");
+			return chart;
+		}
+
+		static Point Mid(Point location, Size size) { return Mid(new Rectangle(location, size)); }
+
+		// ChartRegionFromCoord names the part of the chart under a point.
+		[Fact]
+		public void ChartRegionFromCoordNamesEachPart()
+		{
+			using (var form = new Form())
+			{
+				TestChart chart = ShowFull(form);
+				Rectangle plot = new Rectangle(chart.ChartArea.PlotArea.Location, chart.ChartArea.PlotArea.Size);
+				Func<Point, ChartRegionEnum> at = p => chart.ChartRegionFromCoord(p.X, p.Y);
+				Assert.Equal(ChartRegionEnum.Header, at(Mid(chart.Header.Location, chart.Header.Size)));
+				Assert.Equal(ChartRegionEnum.Footer, at(Mid(chart.Footer.Location, chart.Footer.Size)));
+				Assert.Equal(ChartRegionEnum.Legend, at(Mid(chart.Legend.Location, chart.Legend.Size)));
+				Assert.Equal(ChartRegionEnum.ChartLabel, at(Mid(chart.ChartLabels.LabelsCollection[0]._label._rect)));
+				Assert.Equal(ChartRegionEnum.PlotArea, at(new Point(plot.Left + 20, plot.Bottom - 20)));
+				Assert.Equal(ChartRegionEnum.AxisX, at(new Point(plot.Left + plot.Width / 2, plot.Bottom + 8)));
+				Assert.Equal(ChartRegionEnum.AxisY, at(new Point(plot.Left - 8, plot.Top + plot.Height / 2)));
+				Assert.Equal(ChartRegionEnum.AxisY2, at(new Point(plot.Right + 8, plot.Top + plot.Height / 2)));
+				Assert.Equal(ChartRegionEnum.ChartArea, at(chart.ChartArea.Location + new Size(2, 2)));
+				Assert.Equal(ChartRegionEnum.Chart, at(new Point(chart.Width - 2, 2)));
+			}
+		}
+
+		// The plot's mapping both ways, the nearest point by X, Y or both, and the legend and label hits.
+		[Fact]
+		public void CoordinatesMapToDataAndBack()
+		{
+			using (var form = new Form())
+			{
+				TestChart chart = ShowFull(form);
+				ChartGroup group = chart.ChartGroups[0];
+				double x = 0, y = 0;
+				Point p = At(chart, 1.9, 48);
+				Assert.True(group.CoordToDataCoord(p.X, p.Y, ref x, ref y));
+				Assert.InRange(x, 1.88, 1.92);
+				Assert.InRange(y, 47.8, 48.2);
+				int px = 0, py = 0;
+				Assert.True(group.DataIndexToCoord(0, 3, ref px, ref py));
+				Assert.Equal(At(chart, 4, 50), new Point(px, py));
+
+				int series = -1, point = -1, distance = -1;
+				Point p2 = At(chart, 2, 40), p4 = At(chart, 4, 50);
+				Assert.True(group.CoordToDataIndex(p.X, p.Y, CoordinateFocusEnum.XandYCoord, ref series, ref point, ref distance));
+				Assert.Equal(new[] { 0, 1 }, new[] { series, point });
+				Assert.InRange(distance, (int)Math.Sqrt((p.X - p2.X) * (p.X - p2.X) + (p.Y - p2.Y) * (p.Y - p2.Y)) - 1, (int)Math.Sqrt((p.X - p2.X) * (p.X - p2.X) + (p.Y - p2.Y) * (p.Y - p2.Y)) + 1);
+				Assert.True(group.CoordToDataIndex(p.X, p.Y, CoordinateFocusEnum.XCoord, ref series, ref point, ref distance));
+				Assert.Equal(new[] { 0, 1 }, new[] { series, point });
+				Assert.InRange(distance, Math.Abs(p.X - p2.X) - 1, Math.Abs(p.X - p2.X) + 1);
+				Assert.True(group.CoordToDataIndex(p.X, p.Y, CoordinateFocusEnum.YCoord, ref series, ref point, ref distance));
+				Assert.Equal(new[] { 0, 3 }, new[] { series, point });
+				Assert.InRange(distance, Math.Abs(p.Y - p4.Y) - 1, Math.Abs(p.Y - p4.Y) + 1);
+				// the Y2 group maps on its own axis
+				Assert.True(chart.ChartGroups[1].DataIndexToCoord(0, 1, ref px, ref py));
+				Assert.InRange(py - chart.ChartArea.PlotArea.Location.Y, -1, 1);
+
+				int g = -1, s = -1;
+				Rectangle entry = chart.Legend.RectFromSeries(1, 0);
+				Assert.True(chart.Legend.SeriesFromCoord(entry.X + 5, entry.Y + entry.Height / 2, ref g, ref s));
+				Assert.Equal(new[] { 1, 0 }, new[] { g, s });
+				entry = chart.Legend.RectFromSeries(0, 1);
+				Assert.True(chart.Legend.SeriesFromCoord(entry.X + 5, entry.Y + entry.Height / 2, ref g, ref s));
+				Assert.Equal(new[] { 0, 1 }, new[] { g, s });
+				Assert.False(chart.Legend.SeriesFromCoord(p.X, p.Y, ref g, ref s));
+
+				int index = -1;
+				Assert.True(chart.ChartLabels.LabelFromCoord(Mid(chart.ChartLabels.LabelsCollection[0]._label._rect).X, Mid(chart.ChartLabels.LabelsCollection[0]._label._rect).Y, ref index));
+				Assert.Equal(0, index);
+				Assert.False(chart.ChartLabels.LabelFromCoord(p.X, p.Y, ref index));
+			}
+		}
+
+		// DataIndexToRect gives the rectangle a bar was drawn in.
+		[Fact]
+		public void DataIndexToRectHoldsTheBar()
+		{
+			using (var form = new Form())
+			{
+				TestChart chart = Show(form, new double[] { 1, 2, 3 }, new double[] { 10, 30, 20 });
+				ChartGroup group = chart.ChartGroups[0];
+				group.ChartType = Chart2DTypeEnum.Bar;
+				group.ChartData.SeriesList[0].LineStyle.Color = Color.Red;
+				chart.ChartArea.AxisY.Min = 0;
+				Paint(chart);
+				Save(chart, "bars");
+				using (var bmp = new Bitmap(chart.Width, chart.Height))
+				{
+					chart.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+					for (int i = 0; i < 3; i++)
+					{
+						Rectangle r = group.DataIndexToRect(0, i);
+						Assert.False(r.IsEmpty);
+						Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(r.X + r.Width / 2, r.Bottom - 10).ToArgb()); // below the evaluation note
+						Assert.NotEqual(Color.Red.ToArgb(), bmp.GetPixel(r.X + r.Width / 2, r.Y - 3).ToArgb());
+						Assert.InRange(r.Top - At(chart, i + 1, new[] { 10, 30, 20 }[i]).Y, -1, 1);
+					}
+					int series = -1, point = -1, distance = -1;
+					Rectangle second = group.DataIndexToRect(0, 1);
+					Assert.True(group.CoordToDataIndex(second.X + 2, second.Bottom - 5, CoordinateFocusEnum.XCoord, ref series, ref point, ref distance));
+					Assert.Equal(1, point);
+				}
 			}
 		}
 	}

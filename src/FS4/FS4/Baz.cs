@@ -3982,6 +3982,12 @@ namespace C1.Win.C1Chart
                 bool stacked100 = this.IsStacked100;
                 tickRect = this.GetTickRectangle(true, false, axisRect);
                 Rectangle labelRect = this.GetTickRectangle(true, true, axisRect);
+                if (this.scrollBar.IsActive && (this.scrollBar.Alignment == StringAlignment.Near))
+                {
+                    // a scroll bar aligned near lies along the axis line: the labels stand beyond it
+                    Size barSize = vertical ? new Size(this.scrollBar.Size, 0) : new Size(0, this.scrollBar.Size);
+                    labelRect.Location = ((this.m_compass == C1.Win.C1ChartBase.CompassEnum.West) || (this.m_compass == C1.Win.C1ChartBase.CompassEnum.North)) ? (labelRect.Location - barSize) : (labelRect.Location + barSize);
+                }
                 for (int i = 0; i < majorValues.Length; i++)
                 {
                     double value = majorValues[i];

@@ -446,7 +446,7 @@ namespace C1.Win.C1Chart
                             if (pdesc != null)
                             {
                                 System.Object obj = pdesc.GetValue(list[row]);
-                                double v = C1ChartDataConverter.ConvertObjectToDouble(obj, true, true);
+                                double v = C1ChartDataConverter.ConvertObjectToDouble(obj, true, false);
                                 m_parent.m_cpdata.TrySetValue(m_arrayIndex, row, v);
                                 m_parent.NotifyChanges();
                             }

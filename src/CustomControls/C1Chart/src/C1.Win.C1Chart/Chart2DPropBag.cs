@@ -234,7 +234,7 @@ namespace C1.Win.C1Chart
 			this.m_owner.Header.baseTitle.fromOther(prox.m_header.baseTitle);
 			this.m_owner.Footer.baseTitle.fromOther(prox.m_footer.baseTitle);
 
-			this.m_owner.Legend.baseLegend.fromOther(prox.m_legend.baseLegend);
+			this.m_owner.Legend.baseLegend.CopyFrom(prox.m_legend.baseLegend);
 
 			this.m_owner.ChartArea.coreArea.Serialization				=	prox.ChartArea;
 
