@@ -2,6 +2,9 @@ using System.Drawing;
 using C1.Win.C1Chart;
 using Xunit;
 
+// GDI+ under mono (libgdiplus, pango) draws text safely on one thread only
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace C1.Win.C1Chart.Tests
 {
 	public class ChartTests

@@ -32,13 +32,11 @@ namespace C1.Win.C1Chart.Tests
 			return s;
 		}
 
-		static int n = 0; //DBG
 		static Bitmap Draw(C1Chart chart)
 		{
 			var bmp = new Bitmap(600, 450);
 			using (Graphics g = Graphics.FromImage(bmp))
 				chart.Draw(g, new Rectangle(Point.Empty, bmp.Size));
-			bmp.Save("/tmp/types/t_" + (++n) + ".png"); //DBG
 			return bmp;
 		}
 
@@ -61,15 +59,16 @@ namespace C1.Win.C1Chart.Tests
 		static Point Mid(Point a, Point b) { return new Point((a.X + b.X) / 2, (a.Y + b.Y) / 2); }
 		static void Near(Point expected, Point actual) { Assert.InRange(actual.X - expected.X, -1, 1); Assert.InRange(actual.Y - expected.Y, -1, 1); }
 
-		// Stacked bars and areas pile the second series on the first; 100% scales each stack to 0..1; Inverted swaps the axes.
+		// Stacked lines, bars and areas pile the second series on the first; 100% scales each stack to 0..1; Inverted swaps the axes.
 		[Theory]
+		[InlineData(Chart2DTypeEnum.XYPlot, false, false)]
 		[InlineData(Chart2DTypeEnum.Bar, false, false)]
 		[InlineData(Chart2DTypeEnum.Bar, true, false)]
 		[InlineData(Chart2DTypeEnum.Bar, false, true)]
 		[InlineData(Chart2DTypeEnum.Area, false, false)]
 		[InlineData(Chart2DTypeEnum.Area, true, false)]
 		[InlineData(Chart2DTypeEnum.Area, false, true)]
-		public void StackedBarsAndAreasPileUp(Chart2DTypeEnum type, bool percent, bool inverted)
+		public void StackedSeriesPileUp(Chart2DTypeEnum type, bool percent, bool inverted)
 		{
 			using (C1Chart chart = NewChart(type))
 			{
@@ -89,8 +88,16 @@ namespace C1.Win.C1Chart.Tests
 				{
 					// at x = 4 the red part is 2 and the blue part 1 (2/3 and 1/3 of a 100% stack)
 					double k = percent ? 1 / 3.0 : 1;
-					Assert.Equal(Red, Argb(bmp, At(group, 4, 1.8 * k)));
-					Assert.Equal(Blue, Argb(bmp, At(group, 4, 2.2 * k)));
+					if (type == Chart2DTypeEnum.XYPlot)
+					{
+						Assert.Equal(Red, Argb(bmp, Of(group, 0, 3)));
+						Assert.Equal(Blue, Argb(bmp, Of(group, 1, 3)));
+					}
+					else
+					{
+						Assert.Equal(Red, Argb(bmp, At(group, 4, 1.8 * k)));
+						Assert.Equal(Blue, Argb(bmp, At(group, 4, 2.2 * k)));
+					}
 					if (!percent)
 					{
 						Assert.Equal(White, Argb(bmp, At(group, 4, 3.3)));
@@ -238,19 +245,19 @@ namespace C1.Win.C1Chart.Tests
 				chart.ChartArea.AxisY.Min = 0;
 				chart.ChartArea.AxisY.Max = 4;
 				double q = degrees ? 90 : Math.PI / 2;
-				ChartDataSeries s = Add(group, Color.Red, new double[] { 0, q, 2 * q, 3 * q }, new double[] { 3, 3, 3, 3 });
+				ChartDataSeries s = Add(group, Color.Red, new double[] { 0, q, 2 * q, 3 * q }, new double[] { 3, 2, 3, 2 });
 				s.LineStyle.Thickness = 3;
 				using (Bitmap bmp = Draw(chart))
 				{
 					Point centre = At(group, 0, 0);
 					Point p0 = Of(group, 0, 0), p1 = Of(group, 0, 1);
-					// the first point lies along Start, the second a quarter turn counter-clockwise on
+					// the first point lies along Start, the second a quarter turn counter-clockwise on, at 2/3 of the radius
 					double a0 = start * Math.PI / 180, a1 = a0 + Math.PI / 2;
-					int r = p0.X - centre.X == 0 ? centre.Y - p0.Y : p0.X - centre.X;
-					Assert.InRange(p0.X - centre.X - Math.Cos(a0) * Math.Abs(r), -2, 2);
-					Assert.InRange(centre.Y - p0.Y - Math.Sin(a0) * Math.Abs(r), -2, 2);
-					Assert.InRange(p1.X - centre.X - Math.Cos(a1) * Math.Abs(r), -2, 2);
-					Assert.InRange(centre.Y - p1.Y - Math.Sin(a1) * Math.Abs(r), -2, 2);
+					double r0 = Math.Sqrt((p0.X - centre.X) * (p0.X - centre.X) + (p0.Y - centre.Y) * (p0.Y - centre.Y)), r1 = r0 * 2 / 3;
+					Assert.InRange(p0.X - centre.X - Math.Cos(a0) * r0, -2, 2);
+					Assert.InRange(centre.Y - p0.Y - Math.Sin(a0) * r0, -2, 2);
+					Assert.InRange(p1.X - centre.X - Math.Cos(a1) * r1, -2, 2);
+					Assert.InRange(centre.Y - p1.Y - Math.Sin(a1) * r1, -2, 2);
 					Assert.Equal(Red, Argb(bmp, p0));
 					Assert.Equal(Red, Argb(bmp, Mid(p0, p1)));
 				}

@@ -100,6 +100,12 @@ namespace C1.Win.C1ChartBase
 			return base.EditValue(context, provider, value);
 		}
 
+		// The collection itself is not modified: its members are edited in place.
+		protected override object SetItems(object editValue, object[] value)
+		{
+			return editValue;
+		}
+
 		internal static void CollapseItem(Object a)
 		{
 			try

@@ -606,6 +606,14 @@ namespace C1.Win.C1ChartBase
 		{
 			return false;
 		}
+
+		/// <summary>
+		/// The collection itself is not modified: its members are edited in place.
+		/// </summary>
+		protected override object SetItems(object editValue, object[] value)
+		{
+			return editValue;
+		}
 	}
 	#endregion
 }
