@@ -3922,32 +3922,8 @@ namespace C1.Win.C1Chart
             }
             double[] majorValues = this.GetMajorValues();
             double[] minorValues = this.GetMinorValues();
-            double[] majorGridValues = null;
-            double[] minorGridValues = null;
-            if (this.MajorGridStyle.Visible)
-            {
-                if (this.MajorGridStyle.AutoSpace)
-                {
-                    majorGridValues = majorValues;
-                    this.MajorGridStyle.SpacingValue = this.MajorUnit;
-                }
-                else if (this.MajorGridStyle.Spacing > 0.0)
-                {
-                    majorGridValues = this.GetTickValues(this.MajorGridStyle.Spacing, true);
-                }
-            }
-            if (this.MinorGridStyle.Visible)
-            {
-                if (this.MinorGridStyle.AutoSpace)
-                {
-                    minorGridValues = minorValues;
-                    this.MinorGridStyle.SpacingValue = this.MinorUnit;
-                }
-                else if (this.MinorGridStyle.Spacing > 0.0)
-                {
-                    minorGridValues = this.GetTickValues(this.MinorGridStyle.Spacing, false);
-                }
-            }
+            double[] majorGridValues = this.GetGridValues(this.MajorGridStyle, majorValues, this.MajorUnit, true);
+            double[] minorGridValues = this.GetGridValues(this.MinorGridStyle, minorValues, this.MinorUnit, false);
             Pen majorPen = this.MajorGridStyle.CreatePen();
             Pen minorPen = this.MinorGridStyle.CreatePen();
             this.DrawGridLines(g, minorPen, minorGridValues, majorGridValues, front, offsetX, offsetY);
@@ -4043,6 +4019,21 @@ namespace C1.Win.C1Chart
                 majorPen.Dispose();
             }
             brush.Dispose();
+        }
+
+        // the values of a grid: those of the ticks when it is spaced automatically, else its own spacing
+        private double[] GetGridValues(ChartGridStyle grid, double[] tickValues, double unit, bool major)
+        {
+            if (!grid.Visible)
+            {
+                return null;
+            }
+            if (grid.AutoSpace)
+            {
+                grid.SpacingValue = unit;
+                return tickValues;
+            }
+            return (grid.Spacing > 0.0) ? this.GetTickValues(grid.Spacing, major) : null;
         }
 
         private void DrawGridLines(Graphics g, Pen pen, double[] values, double[] skipValues, Rectangle front, int offsetX, int offsetY)
