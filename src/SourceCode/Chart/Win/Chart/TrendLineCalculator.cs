@@ -423,10 +423,9 @@ namespace C1.Win.C1Chart
 			for(i = 0; i < pointlist.Length-1; i++)
 			{
 				p1 = pointlist[i];
-				if (!CheckPoint(p1)) 
-					continue;
-				
 				p2 = pointlist[i+1];
+				if (!CheckPoint(p1) || !CheckPoint(p2)) 
+					continue;
 
 				// clip the line between two points
 				points  = C1.Win.C1ChartBase.AxisMath.ClipLineToRect(rect, new PointF[]{p1, p2});

@@ -351,27 +351,14 @@ namespace C1.Win.C1Chart
 			if (pen == null)
 				return;
 			pen.LineJoin = LineJoin.Round;
-
-			int start = 0;
-			for (int i = 0; i <= pts.Length; i++)
+			Array parts = GeometryUtils.ClipPolyline(plot._rect, pts);
+			if (parts != null)
 			{
-				if (i < pts.Length && !float.IsNaN(pts[i].X) && !float.IsNaN(pts[i].Y))
-					continue;
-				if (i - start > 1)
+				foreach (PointF[] p in parts)
 				{
-					PointF[] run = new PointF[i - start];
-					Array.Copy(pts, start, run, 0, run.Length);
-					Array parts = GeometryUtils.ClipPolyline(plot._rect, run);
-					if (parts != null)
-					{
-						foreach (PointF[] p in parts)
-						{
-							if (p.Length > 1)
-								g.DrawLines(pen, p);
-						}
-					}
+					if (p.Length > 1)
+						g.DrawLines(pen, p);
 				}
-				start = i + 1;
 			}
 			pen.Dispose();
 		}
