@@ -108,16 +108,6 @@ namespace C1.Win.C1Chart.Tests
 			return doc.OuterXml;
 		}
 
-		static int CountColor(Bitmap bmp, Color c)
-		{
-			int n = 0;
-			for (int x = 0; x < bmp.Width; x++)
-				for (int y = 0; y < bmp.Height; y++)
-					if (bmp.GetPixel(x, y).ToArgb() == c.ToArgb())
-						n++;
-			return n;
-		}
-
 		[Fact]
 		public void LoadedChartSavesTheSameXmlAndDrawsTheSame()
 		{
@@ -142,9 +132,9 @@ namespace C1.Win.C1Chart.Tests
 					Assert.Equal(Color.Red.ToArgb(), after.GetPixel(px, py).ToArgb());
 				}
 				// the trend line, the function and the alarm zone are drawn from the loaded chart
-				Assert.True(CountColor(after, Color.Green) > 50);
-				Assert.True(CountColor(after, Color.Purple) > 50);
-				Assert.True(CountColor(after, Color.FromArgb(255, 200, 200)) > 1000);
+				Assert.True(StyleTests.Count(after, new Rectangle(Point.Empty, after.Size), Color.Green) > 50);
+				Assert.True(StyleTests.Count(after, new Rectangle(Point.Empty, after.Size), Color.Purple) > 50);
+				Assert.True(StyleTests.Count(after, new Rectangle(Point.Empty, after.Size), Color.FromArgb(255, 200, 200)) > 1000);
 			}
 		}
 

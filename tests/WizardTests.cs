@@ -99,7 +99,8 @@ namespace C1.Win.C1Chart.Tests
 				subTypes.SelectedIndex = 2;									// stacked
 				Assert.Equal("Bar chart, stacked", C<System.Windows.Forms.Label>(f, "lblTypeInfo").Text);
 				C<TabControl>(f, "tabControl1").SelectedIndex = 1;			// the preview: the bars in A's colour
-				Assert.True(CountPixels((System.Drawing.Bitmap)C<PictureBox>(f, "pbPreview").Image, chart.ChartGroups[0].ChartData[0].LineStyle.Color) > 1000);
+				var preview = (System.Drawing.Bitmap)C<PictureBox>(f, "pbPreview").Image;
+				Assert.True(StyleTests.Count(preview, new System.Drawing.Rectangle(System.Drawing.Point.Empty, preview.Size), chart.ChartGroups[0].ChartData[0].LineStyle.Color) > 1000);
 
 				next.PerformClick();										// step 2: chart elements
 				C<CheckBox>(f, "cbWizHeader").Checked = true;
@@ -134,16 +135,6 @@ namespace C1.Win.C1Chart.Tests
 			Assert.Equal(3, g.ChartData.SeriesList.Count);
 			Assert.Equal("C", g.ChartData[2].Label);
 			Assert.Equal(11.0, (double)g.ChartData[0].Y[0]);
-		}
-
-		static int CountPixels(System.Drawing.Bitmap bmp, System.Drawing.Color c)
-		{
-			int n = 0;
-			for (int x = 0; x < bmp.Width; x++)
-				for (int y = 0; y < bmp.Height; y++)
-					if (bmp.GetPixel(x, y).ToArgb() == c.ToArgb())
-						n++;
-			return n;
 		}
 
 		static string Tree(TreeNodeCollection nodes)
