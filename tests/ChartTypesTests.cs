@@ -82,12 +82,13 @@ namespace C1.Win.C1Chart.Tests
 					chart.ChartArea.AxisY.Max = 5;
 				}
 				double[] x = { 1, 2, 3, 4, 5 };
-				Add(group, Color.Red, x, new double[] { 1, 3, 2, 2, 1 });
-				Add(group, Color.Blue, x, new double[] { 3, 1, 1, 1, 1 });
+				Add(group, Color.Red, x, new double[] { 1, 3, 2, 1, 1 });
+				Add(group, Color.Blue, x, new double[] { 3, 1, 1, 3, 1 });
 				using (Bitmap bmp = Draw(chart))
 				{
-					// at x = 4 the red part is 2 and the blue part 1 (2/3 and 1/3 of a 100% stack)
-					double k = percent ? 1 / 3.0 : 1;
+					// at x = 4 the red part is 1 and the blue part 3 (1/4 and 3/4 of a 100% stack), probed low and high,
+					// clear of the evaluation notice in the middle of the control
+					double k = percent ? 1 / 4.0 : 1;
 					if (type == Chart2DTypeEnum.XYPlot)
 					{
 						Assert.Equal(Red, Argb(bmp, Of(group, 0, 3)));
@@ -95,13 +96,13 @@ namespace C1.Win.C1Chart.Tests
 					}
 					else
 					{
-						Assert.Equal(Red, Argb(bmp, At(group, 4, 1.8 * k)));
-						Assert.Equal(Blue, Argb(bmp, At(group, 4, 2.2 * k)));
+						Assert.Equal(Red, Argb(bmp, At(group, 4, 0.6 * k)));
+						Assert.Equal(Blue, Argb(bmp, At(group, 4, 3.5 * k)));
 					}
 					if (!percent)
 					{
-						Assert.Equal(White, Argb(bmp, At(group, 4, 3.3)));
-						Near(At(group, 4, 3), Of(group, 1, 3));
+						Assert.Equal(White, Argb(bmp, At(group, 4, 4.3)));
+						Near(At(group, 4, 4), Of(group, 1, 3));
 					}
 				}
 			}
@@ -173,6 +174,7 @@ namespace C1.Win.C1Chart.Tests
 		}
 
 		// Hi-lo bars run from Y (high) to Y1 (low); Y2 (open) is a tick to the left, Y3 (close) one to the right.
+		// The bar is probed above the middle of the control, clear of the evaluation notice.
 		[Theory]
 		[InlineData(Chart2DTypeEnum.HiLo, true, false)]
 		[InlineData(Chart2DTypeEnum.HiLoOpenClose, true, false)]
@@ -190,8 +192,8 @@ namespace C1.Win.C1Chart.Tests
 				Add(group, Color.Red, new double[] { 1, 2, 3, 4, 5 }, new double[] { 8, 8, 8, 8, 8 }, new double[] { 2, 2, 2, 2, 2 }, new double[] { 3, 3, 3, 3, 3 }, new double[] { 7, 7, 7, 7, 7 }).LineStyle.Thickness = 3;
 				using (Bitmap bmp = Draw(chart))
 				{
-					Point mid = At(group, 4, 5), high = At(group, 4, 8.2), low = At(group, 4, 1.8);
-					Assert.Equal(Red, Argb(bmp, mid));
+					Point bar = At(group, 4, 6.5), high = At(group, 4, 8.2), low = At(group, 4, 1.8);
+					Assert.Equal(Red, Argb(bmp, bar));
 					Assert.Equal(White, Argb(bmp, high));
 					Assert.Equal(White, Argb(bmp, low));
 					Point open = At(group, 4, 3), close = At(group, 4, 7);
@@ -374,10 +376,11 @@ namespace C1.Win.C1Chart.Tests
 				view.Shading = shading;
 				chart.ChartArea.AxisY.Min = 0;
 				chart.ChartArea.AxisY.Max = 6;
-				Add(group, Color.Red, new double[] { 1, 2 }, new double[] { 2, 4 });
+				Add(group, Color.Red, new double[] { 1, 2, 3, 4 }, new double[] { 2, 3, 2, 4 });
 				using (Bitmap bmp = Draw(chart))
 				{
-					Rectangle r = group.DataIndexToRect(0, 1);
+					// the last bar, right of the evaluation notice in the middle of the control
+					Rectangle r = group.DataIndexToRect(0, 3);
 					int side = rotation > 0 ? r.Right + 3 : r.Left - 3, cap = elevation > 0 ? r.Top - 3 : r.Bottom + 3;
 					int sideColor = Red, capColor = Red;
 					if (shading == ShadingEnum.ColorDark)

@@ -25,6 +25,8 @@ namespace C1.Win.C1Chart.Tests
 		}
 
 		// The series' symbols stand red where the chart's mapping puts them (near red for the lossy formats).
+		// They stand at the top and the bottom of the plot, and each image is at least as big as the control,
+		// so that the evaluation notice, centred on the control's Size, reaches none of them.
 		static void AssertIsTheChart(C1Chart chart, Image image, Size size)
 		{
 			Bitmap bmp = Assert.IsType<Bitmap>(image);
@@ -52,7 +54,7 @@ namespace C1.Win.C1Chart.Tests
 			using (C1Chart chart = MakeChart())
 			{
 				AssertIsTheChart(chart, chart.GetImage(), new Size(400, 300));
-				AssertIsTheChart(chart, chart.GetImage(new Size(300, 200)), new Size(300, 200));
+				AssertIsTheChart(chart, chart.GetImage(new Size(500, 400)), new Size(500, 400));
 			}
 		}
 
@@ -64,7 +66,7 @@ namespace C1.Win.C1Chart.Tests
 		public void SavedImagesAreTheChart(string format)
 		{
 			var fmt = (ImageFormat)typeof(ImageFormat).GetProperty(format).GetValue(null);
-			var size = new Size(320, 240);
+			var size = new Size(480, 360);
 			string file = Path.GetTempFileName();
 			try
 			{
@@ -121,7 +123,7 @@ namespace C1.Win.C1Chart.Tests
 		{
 			using (C1Chart chart = MakeChart())
 			{
-				var size = new Size(300, 200);
+				var size = new Size(480, 360);
 				chart.SaveImage(ImageFormat.Png, size);
 				if (Clipboard.ContainsImage())
 					AssertIsTheChart(chart, new Bitmap(Clipboard.GetImage()), size);

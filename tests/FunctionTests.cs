@@ -39,7 +39,7 @@ namespace C1.Win.C1Chart.Tests
 			}
 		}
 
-		// C# code is compiled and the curve is drawn between MinX and MaxX.
+		// C# code is compiled and the curve is drawn between MinX and MaxX (probed high or low, clear of the evaluation notice).
 		[Fact]
 		public void YFunctionCodeIsCompiledAndPlotted()
 		{
@@ -50,7 +50,7 @@ namespace C1.Win.C1Chart.Tests
 
 			Assert.True(f.CodeValid);
 			Assert.Equal(9, f.GetY(3));
-			Assert.Equal(new[] { true, true, false }, DrawAndProbe(f, -2.5, 6.25, 1.5, 2.25, 2.8, 7.84));
+			Assert.Equal(new[] { true, true, false }, DrawAndProbe(f, -2.8, 7.84, 0.5, 0.25, 2.8, 7.84));
 		}
 
 		// X and Y are both computed from T, between MinT and MaxT: a half circle of radius 3 around (0, 4).

@@ -111,7 +111,7 @@ namespace C1.Win.C1Chart.Tests
 				using (Bitmap bmp = Draw(chart))
 				{
 					Assert.Equal(new Point(10, 10), chart.Header.Location);
-					Assert.True(Is(bmp, 12, 12, Color.Yellow));
+					Assert.True(Count(bmp, new Rectangle(chart.Header.Location, chart.Header.Size), Color.Yellow) > 0);
 					Assert.True(chart.ChartArea.PlotArea.Location.X < plot.X);
 				}
 			}

@@ -11,6 +11,7 @@ namespace C1.Win.C1Chart.Tests
 	public class PersistenceTests
 	{
 		// A chart with two groups, series, axes, styles, a label, an alarm zone, a trend line and a function.
+		// The first series' points stand high or low, clear of the evaluation notice in the middle.
 		internal static C1Chart MakeChart()
 		{
 			var chart = new C1Chart();
@@ -42,7 +43,7 @@ namespace C1.Win.C1Chart.Tests
 			ChartDataSeries s = g.ChartData.SeriesList.AddNewSeries();
 			s.Label = "first";
 			s.X.CopyDataIn(new double[] { 1, 2, 3, 4, 5 });
-			s.Y.CopyDataIn(new double[] { 1, 4, 2, 8, 6 });
+			s.Y.CopyDataIn(new double[] { 1, 9, 2, 11, 1.5 });
 			s.LineStyle.Color = Color.Red;
 			s.SymbolStyle.Color = Color.Red;
 			s.SymbolStyle.Size = 9;
@@ -186,7 +187,7 @@ namespace C1.Win.C1Chart.Tests
 					Assert.Equal(1, data.SeriesList.Count);
 					ChartDataSeries s = data.SeriesList[0];
 					Assert.Equal("first", s.Label);
-					Assert.Equal(new double[] { 1, 4, 2, 8, 6 }, (double[])s.Y.CopyDataOut(typeof(double[])));
+					Assert.Equal(new double[] { 1, 9, 2, 11, 1.5 }, (double[])s.Y.CopyDataOut(typeof(double[])));
 					Assert.Equal(1, data.TrendsList.Count);
 					Assert.Equal(1, data.FunctionsList.Count);
 					using (Graphics g = Graphics.FromImage(bmp))

@@ -12,7 +12,8 @@ namespace C1.Win.C1Chart.Tests
 {
 	public class PrintTests
 	{
-		// A 200x120 yellow XY chart whose one red series has points spread over the plot.
+		// A 200x120 yellow XY chart whose one red series has points spread over the plot; the Y axis ends at 5,
+		// so that the end points stand at the top of the plot, clear of the evaluation notice.
 		static C1Chart MakeChart()
 		{
 			var chart = new C1Chart();
@@ -26,6 +27,7 @@ namespace C1.Win.C1Chart.Tests
 			series.LineStyle.Color = Color.Red;
 			series.SymbolStyle.Color = Color.Red;
 			series.SymbolStyle.Size = 9;
+			chart.ChartArea.AxisY.Max = 5;
 			return chart;
 		}
 
@@ -81,7 +83,7 @@ namespace C1.Win.C1Chart.Tests
 				Assert.InRange(ink.Y, exp.Y - 1, exp.Y + 1);
 				Assert.InRange(ink.Right, exp.Right - 1, exp.Right + 1);
 				Assert.InRange(ink.Bottom, exp.Bottom - 1, exp.Bottom + 1);
-				// the series' end points (high, clear of the evaluation notice) stand where the chart's own mapping puts them, scaled onto the page
+				// the series' end points stand where the chart's own mapping puts them, scaled onto the page
 				ChartGroup group = chart.ChartGroups[0];
 				for (int p = 0; p < 4; p += 3)
 				{

@@ -60,6 +60,7 @@ namespace C1.Win.C1Chart.Tests
 		}
 
 		// A hole (ChartData.Hole) breaks the line; ExcludeHoles joins across it; Hide draws nothing.
+		// The line runs high in the plot, clear of the evaluation notice in the middle of the control.
 		[Theory]
 		[InlineData(SeriesDisplayEnum.Show, true, false)]
 		[InlineData(SeriesDisplayEnum.ExcludeHoles, true, true)]
@@ -74,7 +75,9 @@ namespace C1.Win.C1Chart.Tests
 				group.ChartData.Hole = -1;
 				ChartDataSeries s = group.ChartData.SeriesList.AddNewSeries();
 				s.X.CopyDataIn(new double[] { 1, 2, 3, 4, 5 });
-				s.Y.CopyDataIn(new double[] { 1, 3, -1, 3, 1 });
+				s.Y.CopyDataIn(new double[] { 4, 5, -1, 5, 4 });
+				chart.ChartArea.AxisY.Min = 0;
+				chart.ChartArea.AxisY.Max = 6;
 				s.LineStyle.Color = Color.Red;
 				s.LineStyle.Thickness = 3;
 				s.SymbolStyle.Shape = C1.Win.C1ChartBase.SymbolShapeEnum.None;
@@ -83,9 +86,9 @@ namespace C1.Win.C1Chart.Tests
 					chart.Draw(g, new Rectangle(Point.Empty, bmp.Size));
 
 				int x = 0, y = 0;
-				Assert.True(group.DataCoordToCoord(1.5, 2, ref x, ref y));
+				Assert.True(group.DataCoordToCoord(1.5, 4.5, ref x, ref y));
 				Assert.Equal(lineDrawn, bmp.GetPixel(x, y).ToArgb() == Color.Red.ToArgb());
-				Assert.True(group.DataCoordToCoord(3, 3, ref x, ref y));
+				Assert.True(group.DataCoordToCoord(3, 5, ref x, ref y));
 				Assert.Equal(lineAcrossHole, bmp.GetPixel(x, y).ToArgb() == Color.Red.ToArgb());
 			}
 		}

@@ -133,6 +133,7 @@ namespace C1.Win.C1Chart.Tests
 		}
 
 		// Job 2: a point style replaces the symbol of the points its Selection picks, and only those.
+		// No point stands in the middle rows of the plot, where the evaluation notice may be drawn.
 		[Theory]
 		[InlineData(PointStyleSelectionEnum.Index, 0, 1, "0:1")]
 		[InlineData(PointStyleSelectionEnum.SeriesMaxY, 1, 0, "1:2")]
@@ -143,7 +144,7 @@ namespace C1.Win.C1Chart.Tests
 		{
 			using (var chart = new C1Chart())
 			{
-				ChartGroup g = Xy(chart, new double[] { 1, 4, 2, 5, 3 }, new double[] { 6, 2, 7, 1, 6 });
+				ChartGroup g = Xy(chart, new double[] { 1, 6.5, 2, 5.5, 1.5 }, new double[] { 6, 2, 7, 1, 6 });
 				var colors = new[] { Color.Green, Color.Blue };
 				for (int s = 0; s < 2; s++)
 				{
@@ -282,6 +283,7 @@ namespace C1.Win.C1Chart.Tests
 		}
 
 		// Each border style that draws puts ink on the edge of its box; None and Empty draw none.
+		// The box is wider than its text, so that no glyph reaches the edge, whatever the font.
 		[Theory]
 		[InlineData(C1.Win.C1Chart.BorderStyleEnum.None, false)]
 		[InlineData(C1.Win.C1Chart.BorderStyleEnum.Empty, false)]
@@ -299,7 +301,7 @@ namespace C1.Win.C1Chart.Tests
 			using (var chart = new C1Chart())
 			{
 				Xy(chart, new double[] { 1, 2 });
-				chart.Header.Text = "H"; chart.Header.Visible = true;
+				chart.Header.Text = "H"; chart.Header.Visible = true; chart.Header.Size = new Size(120, 40);
 				chart.Header.Style.BackColor = Color.Yellow;
 				chart.Header.Style.Border.BorderStyle = bs;
 				chart.Header.Style.Border.Color = Color.Blue; chart.Header.Style.Border.Thickness = 4;
