@@ -131,6 +131,20 @@ namespace C1.Win.C1Chart.Tests
 			}
 		}
 
+		// The automatic scale picks a unit that suits the range, whatever the range's leading digit.
+		[Fact]
+		public void AutomaticUnitSuitsTheRange()
+		{
+			using (var chart = MakeChart(new double[] { 8, 44 }, new double[] { 1020, 4480 }))
+			{
+				chart.Size = new Size(560, 360);
+				Draw(chart, "autounit").Dispose();
+				Axis ax = chart.ChartArea.AxisX, ay = chart.ChartArea.AxisY;
+				Assert.Equal(new double[] { 0, 50, 10 }, new[] { ax.Min, ax.Max, ax.UnitMajor });
+				Assert.Equal(new double[] { 1000, 5000, 1000 }, new[] { ay.Min, ay.Max, ay.UnitMajor });
+			}
+		}
+
 		// A logarithmic axis puts each power of ten the same distance further.
 		[Fact]
 		public void LogarithmicAxisSpacesDecadesEqually()

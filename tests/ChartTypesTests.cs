@@ -266,6 +266,24 @@ namespace C1.Win.C1Chart.Tests
 			}
 		}
 
+		// SetStartDegrees and SetStartRadians take their own unit whichever one Degrees keeps Start in; the getters give it back.
+		[Fact]
+		public void PolarStartIsSetInEitherUnit()
+		{
+			using (C1Chart chart = NewChart(Chart2DTypeEnum.Polar))
+			{
+				Polar polar = chart.ChartGroups[0].Polar;
+				polar.Degrees = false;
+				polar.SetStartDegrees(90);
+				Assert.Equal(Math.PI / 2, polar.Start, 9);
+				Assert.Equal(90, polar.GetStartDegrees(), 9);
+				polar.Degrees = true;
+				polar.SetStartRadians(Math.PI / 2);
+				Assert.Equal(90, polar.Start, 9);
+				Assert.Equal(Math.PI / 2, polar.GetStartRadians(), 9);
+			}
+		}
+
 		// Radar: one spoke per X value, the first at the top, counter-clockwise; points joined by straight lines; Filled fills inside.
 		[Theory]
 		[InlineData(false)]

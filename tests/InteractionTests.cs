@@ -255,6 +255,27 @@ namespace C1.Win.C1Chart.Tests
 			}
 		}
 
+		// Min or Max set while the scroll bar shows part of its range moves the shown part to start or end there.
+		[Fact]
+		public void ScrollBarShowsTheMinAndMaxSet()
+		{
+			using (var form = new Form())
+			{
+				TestChart chart = Show(form, new double[] { 0, 50, 100 }, new double[] { 0, 100, 50 });
+				Axis ax = chart.ChartArea.AxisX;
+				ax.ScrollBar.Visible = true;
+				ax.ScrollBar.Min = 0;
+				ax.ScrollBar.Max = 100;
+				ax.ScrollBar.Scale = 0.5;
+				ax.Min = 20;
+				Assert.Equal(20, ax.Min, 6);
+				Assert.Equal(70, ax.Max, 6);
+				ax.Max = 90;
+				Assert.Equal(40, ax.Min, 6);
+				Assert.Equal(90, ax.Max, 6);
+			}
+		}
+
 		// Alignment puts the bar next to the axis line (labels beyond it), after the labels, or at the far edge; Buttons picks its buttons; Flat draws a dark track.
 		[Theory]
 		[InlineData(StringAlignment.Near, AxisScrollBarButtonFlags.ScaleAndScrollButtons, ScrollBarAppearanceEnum.Normal)]

@@ -59,6 +59,23 @@ namespace C1.Win.C1Chart.Tests
 			}
 		}
 
+		// An index past the last point is out of range, read or written; the refused write changes nothing.
+		[Fact]
+		public void IndexPastTheLastPointIsOutOfRange()
+		{
+			using (var chart = new C1Chart())
+			{
+				ChartDataSeries s = chart.ChartGroups[0].ChartData.SeriesList.AddNewSeries();
+				s.Y.CopyDataIn(new double[] { 1, 2, 3, 4, 5 });
+				int changed = 0;
+				s.DataSeriesChanged += (o, e) => changed++;
+				Assert.Equal(5.0, (double)s.Y[4]);
+				Assert.Throws<ArgumentOutOfRangeException>(() => s.Y[5]);
+				Assert.Throws<ArgumentOutOfRangeException>(() => s.Y[5] = 9.0);
+				Assert.Equal(0, changed);
+			}
+		}
+
 		// A hole (ChartData.Hole) breaks the line; ExcludeHoles joins across it; Hide draws nothing.
 		// The line runs high in the plot, clear of the evaluation notice in the middle of the control.
 		[Theory]

@@ -137,6 +137,7 @@ namespace C1.Win.C1ChartBase
 			int k = (int)AxisMath.TowardZero(lg);
 			double vk = v / Math.Pow(10, k);
 			if (vk < 3) k = -k + 1;
+			else k = -k;
 			return k;
 		}
 

@@ -1385,7 +1385,7 @@ namespace C1.Win.C1Chart
                         {
                             if ((value >= this.scrollBar.Min) && (value <= this.scrollBar.Max))
                             {
-                                this.scrollBar.Value = ((value - this.scrollBar.Min) / (this.scrollBar.Max - this.scrollBar.Min)) - (this.scrollBar.Scale / 100.0);
+                                this.scrollBar.Value = (((value - this.scrollBar.Min) / (this.scrollBar.Max - this.scrollBar.Min)) - this.scrollBar.Scale) / (1.0 - this.scrollBar.Scale);
                             }
                         }
                         else
@@ -1435,7 +1435,7 @@ namespace C1.Win.C1Chart
                         {
                             if ((value >= this.scrollBar.Min) && (value <= this.scrollBar.Max))
                             {
-                                this.scrollBar.Value = (value - this.scrollBar.Min) / (this.scrollBar.Max - this.scrollBar.Min);
+                                this.scrollBar.Value = (value - this.scrollBar.Min) / ((this.scrollBar.Max - this.scrollBar.Min) * (1.0 - this.scrollBar.Scale));
                             }
                         }
                         else

@@ -475,11 +475,11 @@ namespace C1.Win.C1Chart
     }
     internal double ToStoredAngle(double angle)
     {
-      return _inDegrees ? angle : ToRadians(angle);
+      return _inDegrees ? angle : DegreesToRadians(angle);
     }
     internal double ToUserAngle(double angle)
     {
-      return _inDegrees ? ToDegrees(angle) : angle;
+      return _inDegrees ? RadiansToDegrees(angle) : angle;
     }
     internal double RadiansToDegrees(double angle)
     {

@@ -173,7 +173,7 @@ namespace C1.Win.C1Chart
 
         internal double GetElementAsDouble(int index)
         {
-            if(index < 0 || index > m_parent.Length)
+            if(index < 0 || index >= m_parent.Length)
                 throw new ArgumentOutOfRangeException();
             if (_isPointData)
                 throw new ArgumentException(LocalizationStrings.DI("Point data does not return double"));
@@ -191,7 +191,7 @@ namespace C1.Win.C1Chart
         {
             get 
             {               
-                if(index < 0 || index > m_parent.Length)
+                if(index < 0 || index >= m_parent.Length)
                     throw new ArgumentOutOfRangeException();
                 if (_isPointData)
                 {
@@ -210,7 +210,7 @@ namespace C1.Win.C1Chart
             }
             set
             {
-                if (index < 0 || index > m_parent.Length)
+                if (index < 0 || index >= m_parent.Length)
                     throw new ArgumentOutOfRangeException();
                 if (value is Array)
                     throw new ArgumentException(LocalizationStrings.DI("Array types are not valid in this case"));
