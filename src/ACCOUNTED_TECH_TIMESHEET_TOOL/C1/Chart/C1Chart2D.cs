@@ -113,7 +113,8 @@ namespace C1.Win.C1Chart
       get
       {
         return _width == 50 &&
-              _labelsSource == AxisLabelsSourceEnum.SeriesLabels;
+              _labelsSource == AxisLabelsSourceEnum.SeriesLabels &&
+              _showSymbols == false;
       }
     }
     #endregion
