@@ -125,6 +125,7 @@ namespace C1.Win.C1ChartBase
 				isCmSystem = System.Globalization.RegionInfo.CurrentRegion.IsMetric;
 			}
 
+			Margins savedMargins = (Margins)DefaultPageSettings.Margins.Clone();
 			if (isCmSystem)
 			{
 				DefaultPageSettings.Margins.Left = (int)Math.Round(DefaultPageSettings.Margins.Left * 2.54);
@@ -134,7 +135,8 @@ namespace C1.Win.C1ChartBase
 			}
 
 			Dialog.PageSettings = DefaultPageSettings;
-			Dialog.ShowDialog();
+			if (Dialog.ShowDialog() != DialogResult.OK)
+				DefaultPageSettings.Margins = savedMargins;
 			Dialog.Dispose();
 		}
 
