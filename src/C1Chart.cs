@@ -727,9 +727,9 @@ namespace C1.Win.C1Chart
         public DialogResult ShowWizard( DesignerDialogEnum version )
         {
             if ( version == DesignerDialogEnum.V1)
-            return ChartDesigner.RunWizard2( this, null );
-            else
             return ChartDesigner.RunWizard( this );
+            else
+            return ChartDesigner.RunWizard2( this, null );
         }
 
         /// <summary>

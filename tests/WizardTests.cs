@@ -488,8 +488,8 @@ namespace C1.Win.C1Chart.Tests
 		// ShowWizard/ShowProperties(DesignerDialogEnum): one version opens the form directly, the other
 		// through the first-version launcher, which is the chart's wizard while the form is open.
 		[Theory]
-		[InlineData(true, DesignerDialogEnum.V1, false)]
-		[InlineData(true, DesignerDialogEnum.V2, true)]
+		[InlineData(true, DesignerDialogEnum.V1, true)]
+		[InlineData(true, DesignerDialogEnum.V2, false)]
 		[InlineData(false, DesignerDialogEnum.V1, true)]
 		[InlineData(false, DesignerDialogEnum.V2, false)]
 		public void DialogVersionsTakeTheirBranches(bool wizard, DesignerDialogEnum version, bool throughLauncher)
