@@ -206,7 +206,7 @@ namespace C1.Win.C1ChartBase
 			if (val < 0) val = -val;
 
 			double lg = Math.Log10(val);
-			int len = (int)AxisMath.TowardZero(lg);
+			int len = (int)Math.Floor(lg);
 			double num = val / Math.Pow(10, len);
 			double R = 10;
 			if (num <= 1) R = 1;
@@ -360,12 +360,12 @@ namespace C1.Win.C1ChartBase
 					return res;
 				}
                 
+				if (stepValue > powbase) stepValue = powbase;
+				if (stepValue <= 0) return null;
 				cnt = DoubleToInt((imax - imin + 1) * powbase / stepValue);
 				double[] rr = new double[cnt];
 
 				int k = 0;
-				if (stepValue > powbase) stepValue = powbase;
-				if (stepValue <= 0) return null;
 
 				for (int l = imin; l <= imax; l++)
 				{
