@@ -509,7 +509,7 @@ namespace C1.Win.C1Chart
 							if (mAxisX.Compass2 == CompassEnum.West)
 								remainingRect.X += mAxisX.Size.Width;
 							else
-								remainingRect.Height -= mAxisX.Size.Width;
+								remainingRect.Width -= mAxisX.Size.Width;
 						}
 						else
 						{
