@@ -161,7 +161,7 @@ namespace C1.Win.C1Chart
 					value = 0;
 				}
 				double[] xTemp = null;
-				if(value > XData.Length)
+				if(XData != null && value > XData.Length)
 				{
 					xTemp = (double[])EnsureArrayLength(XData, value, HoleValue);
 					XData = xTemp;
@@ -333,15 +333,15 @@ namespace C1.Win.C1Chart
 				this.XData = CreateIndexArray(count);
 			}
 			// ensure the X value array exists and enough data points and set the X value
-			if(index >= this.XData.Length && !series.IsHole(point.X))
+			if(this.XData == null || index >= this.XData.Length)
 			{
-				this.XData = EnsureArrayLength(this.XData, count, hole);
+				this.XData = ResizeArrayFilled(this.XData, count, hole);
 			}
 			this.XData[index] = point.X;			
 			// ensure the Y value array exists and enough data points and set the Y value
-			if(index >= this.YData.Length && !series.IsHole(point.Y))
+			if(this.YData == null || index >= this.YData.Length)
 			{
-				this.YData = EnsureArrayLength(this.YData, count, hole);
+				this.YData = ResizeArrayFilled(this.YData, count, hole);
 			}
 			this.YData[index] = point.Y;
 		}
@@ -518,9 +518,9 @@ namespace C1.Win.C1Chart
 			double[] ayValues = X;
 			if(index >= 0)
 			{
-				if(index < this.Count || index < X.Length)
+				if(index < this.Count || (X != null && index < X.Length))
 				{
-					if(index >= X.Length)
+					if(X == null || index >= X.Length)
 					{
 						X = ResizeArrayFilled(X, index + 1, this.HoleValue);
 					}
@@ -601,35 +601,35 @@ namespace C1.Win.C1Chart
 				{
 					XData = CreateIndexArray(count);
 				}
-				if (index >= XData.Length && !series.IsHole(value[0]))
+				if (XData == null || index >= XData.Length)
 				{
-					XData = EnsureArrayLength(XData, count, hole);
+					XData = ResizeArrayFilled(XData, count, hole);
 				}
 				XData[index] = value[0];
-				if (index >= YData.Length && !series.IsHole(value[1]))
+				if (YData == null || index >= YData.Length)
 				{
-					YData = EnsureArrayLength(YData, count, hole);
+					YData = ResizeArrayFilled(YData, count, hole);
 				}
 				YData[index] = value[1];
 				if (dimensions > 1)
 				{
-					if (index >= Y1Data.Length && !series.IsHole(value[2]))
+					if (Y1Data == null || index >= Y1Data.Length)
 					{
-						Y1Data = EnsureArrayLength(Y1Data, count, hole);
+						Y1Data = ResizeArrayFilled(Y1Data, count, hole);
 					}
 					Y1Data[index] = value[2];
 					if (dimensions > 2)
 					{
-						if (index >= Y2Data.Length && !series.IsHole(value[3]))
+						if (Y2Data == null || index >= Y2Data.Length)
 						{
-							Y2Data = EnsureArrayLength(Y2Data, count, hole);
+							Y2Data = ResizeArrayFilled(Y2Data, count, hole);
 						}
 						Y2Data[index] = value[3];
 						if (dimensions > 3)
 						{
-							if (index >= Y3Data.Length && !series.IsHole(value[4]))
+							if (Y3Data == null || index >= Y3Data.Length)
 							{
-								Y3Data = EnsureArrayLength(Y3Data, count, hole);
+								Y3Data = ResizeArrayFilled(Y3Data, count, hole);
 							}
 							Y3Data[index] = value[4];
 						}
@@ -816,7 +816,7 @@ namespace C1.Win.C1Chart
 			{
 				ayValuesX = CreateIndexArray(this.Count);
 			}
-			int yLength = ayValuesX.Length;
+			int yLength = ayValuesX == null ? 0 : ayValuesX.Length;
 			if(yLength > 0)
 			{
 				int[] yPos = SeriesData.IndexedValue.GetSortedIndices(ayValuesX);
