@@ -532,9 +532,15 @@ namespace C1.Win.C1Chart
 			if(dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
                 update = false;
-				chart.LoadChartFromFile(dialog.FileName);
-				TryRaiseComponentChanged();
-                update = true; 
+				try
+				{
+					chart.LoadChartFromFile(dialog.FileName);
+					TryRaiseComponentChanged();
+				}
+				finally
+				{
+					update = true;
+				}
 			}
 
 		}
