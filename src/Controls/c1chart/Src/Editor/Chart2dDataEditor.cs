@@ -426,6 +426,7 @@ namespace C1.Win.C1Chart.DataEditor
 			// copy the grid data back into typed arrays
 			DataArrayEditor[] cd = m_columnData;
 			int colCount = cd.Length;
+			m_dataTable.AcceptChanges();
 			int rowCount = m_dataTable.Rows.Count;
 
 			for (int i = 0; i < colCount; i++ )
