@@ -192,7 +192,7 @@ namespace C1.Win.C1Chart
 				
 				if (oldIndex >= 0)
 				{
-					while (oldIndex < dataLength - 2 && sortedPoints[oldIndex+1].X <= xV)
+					while (oldIndex < dataLength - 1 && sortedPoints[oldIndex+1].X <= xV)
 					{
 						if (xV == sortedPoints[oldIndex+1].X)
 						{
@@ -299,7 +299,7 @@ namespace C1.Win.C1Chart
 					oldIndex++;
 				}
 
-				if (oldIndex >= pl-2) return linearInterpolate(xV);
+				if (oldIndex >= pl-1) return linearInterpolate(xV);
 
 				SortablePoint[] pdv = sortedPoints;
 				
