@@ -157,7 +157,15 @@ namespace C1.Win.C1ChartBase
 			set
 			{
 				if(!m_color.Equals(value) && m_outlinePen != null)
-					m_outlinePen.Color = value;
+				{
+					if(value.IsEmpty)
+					{
+						m_outlinePen.Dispose();
+						m_outlinePen = null;
+					}
+					else
+						m_outlinePen.Color = value;
+				}
 				m_color = value;
 			}
 		}
@@ -556,7 +564,7 @@ namespace C1.Win.C1ChartBase
 					new Point(radius2, radius1),
 					new Point(-radius2, radius1) };
 
-                    m_boundsSize = (3 * radius1) + this.ToPixelFloat(m_pen.Width / 2f);
+                    m_boundsSize = (3 * System.Math.Abs(radius1)) + this.ToPixelFloat(m_pen.Width / 2f);
                 }
                 Point[] points = transform_points(loc);
 
