@@ -473,7 +473,7 @@ namespace C1.Win.C1Chart
                 axis.ValueLabels.Clear();
                 for (int i = 0; i < len; i++)
                 {
-                    string o = (string)pdesc.GetValue(list[i]);
+                    string o = pdesc.GetValue(list[i]) as string;
                     axis.ValueLabels.Add(i, o);
                     stuff.SetValue(i, i);
                 }
