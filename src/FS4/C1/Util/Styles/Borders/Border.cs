@@ -130,7 +130,11 @@ namespace C1.Util.Styles.Borders {
 			set {
 				if (value <= 0)
 					value = 1;
-				if ( value != m_Thickness ) {
+				if ( value != m_Thickness && m_Thickness == 0 ) {
+					m_Insets = new Margins( value, value, value, value );
+					m_Thickness = value;
+				}
+				else if ( value != m_Thickness ) {
 					m_Insets.Left = intDiv( m_Insets.Left * value, m_Thickness );
 					m_Insets.Right = intDiv( m_Insets.Right * value, m_Thickness );
 					m_Insets.Top = intDiv( m_Insets.Top * value, m_Thickness );
