@@ -3248,7 +3248,7 @@ namespace C1.Win.C1Chart
                 {
                     g.DrawEllipse(pen, this.Bounds);
                 }
-                else if (this.IsPolar)
+                else if (this.IsCircular)
                 {
                     double startRadians = this.CircularInfo.GetStartRadians();
                     double radius = this.Bounds.Width / 2;
