@@ -358,7 +358,7 @@ namespace C1.Win.C1Chart
 				distance = (int)Math.Round(mindist);
 				pointIndex = SplitIndex(index, out seriesIndex);
 			}
-			return true;
+			return index >= 0;
 		}
 
 		internal int FindNearestSlice(double x, double y, out double mindist)
@@ -454,7 +454,7 @@ namespace C1.Win.C1Chart
 			}
 			int ser, pt;
 			double d;
-			if (p3dtable != null && mindist != 0 && mpts < p3dtable.Length)
+			if (p3dtable != null && mindist != 0 && mpts < p3dtable.Length && p3dtable[mpts] != null)
 				if (p3dtable[mpts].HitTest(x, y, mindist, out ser, out pt, out d))
 				{
 					retVal = GetFlatIndex(ser, pt);
