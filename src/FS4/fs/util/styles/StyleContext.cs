@@ -723,6 +723,8 @@ namespace C1.Util.Styles
 				retv.Width += sz.Width;
 				retv.Height += sz.Height;
 			}
+			else
+				sz = SizeF.Empty;
 
 			// take image into account
 			if (img != null)
@@ -1074,6 +1076,8 @@ namespace C1.Util.Styles
 					itmp.Offset(DivideByTwo(dx), DivideByTwo(dy));
 					break;
 				case AlignImageEnum.Scale:
+					itmp.Width = r.Width;
+					itmp.Height = r.Height;
 					if (itmp.Width * img.Size.Height > itmp.Height * img.Size.Width)
 					{
 						itmp.Width = Divide((itmp.Height * img.Size.Width), img.Size.Height);
