@@ -166,7 +166,7 @@ namespace C1.Win.C1ChartBase
 			{
 				case AnnotationFormatEnum.NumericManual:
 				case AnnotationFormatEnum.DateManual:
-					if (this.sAnnoFormat.Length > 0)
+					if (this.sAnnoFormat != null && this.sAnnoFormat.Length > 0)
 					{
 						f = this.sAnnoFormat;
 					}
