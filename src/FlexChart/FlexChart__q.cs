@@ -133,6 +133,9 @@ namespace C1.Win.C1ChartBase
             if (ticksVal == 0)
                 return UnitToTimeSpan(fakeResult);
 
+            if ((int)fakeResult < 1)
+                fakeResult = TimeUnit.Second;
+
             if ((int)fakeResult < 60)
             {
                 secInterval = 1L;
@@ -303,7 +306,7 @@ namespace C1.Win.C1ChartBase
 
             double dblResult = value;
             double num1 = dblResult - (double)l;
-            num2 = (int)(num1 / step) * step;
+            num2 = Math.Truncate(num1 / step) * step;
             if (roundUp && num2 != num1)
                 num2 += step;
             dblResult = (double)l + num2;
