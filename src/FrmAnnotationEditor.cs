@@ -284,10 +284,8 @@ namespace C1.Win.C1Chart
 		public bool OverlapsRect(ChartRect rect)
 		{
 
-			return Contains(rect.left, rect.top) ||
-				Contains(rect.Right, rect.Top) ||
-				Contains(rect.Left, rect.Bottom) ||
-				Contains(rect.Right, rect.Bottom);
+			return rect.Left <= Right && rect.Right >= Left &&
+				rect.Top <= Bottom && rect.Bottom >= Top;
 		}
 
 		public ChartRect Intersect(ChartRect rect)
