@@ -448,6 +448,7 @@ namespace C1.Win.C1Chart
 					if(adjpointlist[j-1].Equals(adjpointlist[j]))
 					{
 						arraylist.Add(adjpointlist[j+1]);
+						continue;
 					}
 					else
 					{
