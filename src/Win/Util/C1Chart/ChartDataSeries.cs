@@ -676,18 +676,19 @@ namespace C1.Win.C1Chart
 			if(!cs){
 				Color back = _parent.ParentChart.InternalChartArea.PlotArea.Style.BackColor;
 				Color front = _parent.ParentChart.chartLegend.Style.BackColor;
+				bool lineAuto = !series.LineStyle.ColorAssigned, symAuto = !series.SymbolStyle.IsColorSet;
  				while(!cs){
-					if(!series.LineStyle.ColorAssigned){
+					if(lineAuto){
 						series.LineStyle.Color = GetPaletteColor(lcIndex+7);
 						series.LineStyle.ColorAssigned = true;
 					}
-					if(!series.SymbolStyle.IsColorSet){
+					if(symAuto){
 						series.SymbolStyle.Color = GetPaletteColor(lcIndex);
 						series.SymbolStyle.IsColorSet = true;
 					}
-					bool back1 = (!series.LineStyle.ColorAssigned) && (series.LineStyle.Color.Equals(back)
+					bool back1 = lineAuto && (series.LineStyle.Color.Equals(back)
 						|| series.LineStyle.Color.Equals(front));
-					bool back2 = (!series.SymbolStyle.IsColorSet) && (series.SymbolStyle.Color.Equals(back)
+					bool back2 = symAuto && (series.SymbolStyle.Color.Equals(back)
 						|| series.SymbolStyle.Color.Equals(front));
 
 					if(back1 || back2)
