@@ -988,10 +988,11 @@ namespace C1.Win.C1Chart
 									{
 										e.Brush.Dispose();
 										e.Brush = null;
+										b = null;
 									}
 								}
 
-								if (b != null)
+								if ((b != null) && (b != e.Brush))
 								{
 									b.Dispose();
 								}
