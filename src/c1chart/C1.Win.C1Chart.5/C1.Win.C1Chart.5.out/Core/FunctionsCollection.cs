@@ -321,11 +321,8 @@ namespace C1.Win.C1Chart
 			{
 				FunctionsCollection sc = (FunctionsCollection)value;
 				this.m_chart = sc.ChartDataSource.ParentChart;
-				if (sc.Count > 0)
-				{
-					funcs = new FunctionBase[sc.Count];
-					sc.CopyTo(funcs, 0);
-				}
+				funcs = new FunctionBase[sc.Count];
+				sc.CopyTo(funcs, 0);
 			}
 
 			return base.EditValue (context, provider, value);
