@@ -565,6 +565,8 @@ namespace C1.Win.C1Chart
 				}
 				try 
 				{
+					ff = fmt.IndexOf(_kword_formula);
+					ef = (ff != -1) ? fmt.IndexOf("}", ff) : -1;
 					if (ff != -1 && ef != -1)
 					{
 						string frm = fmt.Substring(ff + _kword_formula.Length, ef - ff - _kword_formula.Length);
