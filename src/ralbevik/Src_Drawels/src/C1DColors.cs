@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.ComponentModel;
 using System.ComponentModel.Design.Serialization;
+using System.Globalization;
 using System.Xml.Serialization;
 using C1.C1PrintDocument.Util;
 
@@ -59,26 +60,35 @@ namespace C1.C1PrintDocument.DocEngine.Src
 			switch (count)
 			{
 				case 1:
-					_top = _right = _bottom = _left = Color.FromName(ss[0]);
+					_top = _right = _bottom = _left = ParseColor(ss[0]);
 					break;
 				case 2:
-					_top = _bottom = Color.FromName(ss[0]);
-					_right = _left = Color.FromName(ss[1]);
+					_top = _bottom = ParseColor(ss[0]);
+					_right = _left = ParseColor(ss[1]);
 					break;
 				case 3:
-					_top = Color.FromName(ss[0]);
-					_right = _left = Color.FromName(ss[1]);
-					_bottom = Color.FromName(ss[2]);
+					_top = ParseColor(ss[0]);
+					_right = _left = ParseColor(ss[1]);
+					_bottom = ParseColor(ss[2]);
 					break;
 				case 4:
-					_top = Color.FromName(ss[0]);
-					_right = Color.FromName(ss[1]);
-					_bottom = Color.FromName(ss[2]);
-					_left = Color.FromName(ss[3]);
+					_top = ParseColor(ss[0]);
+					_right = ParseColor(ss[1]);
+					_bottom = ParseColor(ss[2]);
+					_left = ParseColor(ss[3]);
 					break;
 				default:
 					throw new ArgumentOutOfRangeException();
 			}
+		}
+
+		private static Color ParseColor(string name)
+		{
+			Color c = Color.FromName(name);
+			int argb;
+			if (!c.IsKnownColor && int.TryParse(name, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out argb))
+				return Color.FromArgb(argb);
+			return c;
 		}
 
 		/// <summary>
@@ -95,7 +105,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
         /// </summary>
 		public static implicit operator C1DColors(Color color)
 		{
-			return new C1DColors(color.Name);
+			return new C1DColors(color, color, color, color);
 		}
 		/// <summary>
         /// Implicitly converts a <see cref="C1DColors"/> to a string. Called when it's necessary to cast an instance of <see cref="C1DColors"/> to a string. 
