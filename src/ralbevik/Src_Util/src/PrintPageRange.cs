@@ -47,9 +47,13 @@ namespace C1.C1PrintDocument
 				{
 					if (ss[0].Length != 0)
 						_pages.Push(int.Parse(ss[0], CultureInfo.InvariantCulture));
+					else
+						_pages.Push(0);
 					_pages.Push(Dash);
 					if (ss[1].Length != 0)
 						_pages.Push(int.Parse(ss[1], CultureInfo.InvariantCulture));
+					else
+						_pages.Push(Dash);
 				}
 				else if (ss.Length == 1)
 				{
@@ -153,9 +157,12 @@ namespace C1.C1PrintDocument
 				}
 				if(pRange1 == Dash)
 				{
-					if(n+1 == _pages.Length && pageNo >= lastPage)
+					bool openEnd = n+1 == _pages.Length || (int)_pages[n+1] == Dash;
+					if(openEnd && pageNo >= lastPage)
 						return true;
-					inRangePage = true;
+					if(openEnd)
+						n++;
+					inRangePage = !openEnd;
 					continue;
 				}
 
@@ -192,7 +199,7 @@ namespace C1.C1PrintDocument
 			{ 
 				if (_pages == null)
 					return 0;
-				int res = 0;
+				int res = int.MaxValue;
 				foreach (int p in _pages)
 				{
 					if (p != Dash)
