@@ -756,6 +756,10 @@ namespace C1.Win.C1Chart
                     pstyles = new PointStyle[psc.Count];
                     psc.CopyTo(pstyles, 0);
                 }
+                else
+                {
+                    pstyles = new PointStyle[0];
+                }
             }
             return base.EditValue(context, provider, value);
         }
