@@ -176,11 +176,8 @@ namespace C1.Win.C1Chart
 				TrendLinesCollection tlc = (TrendLinesCollection)value;
 				m_chart = tlc.ChartData.ParentChart;
 
-				if (tlc.Count > 0)
-				{
-					tls = new TrendLine[tlc.Count];
-					tlc.CopyTo(tls, 0);
-				}
+				tls = new TrendLine[tlc.Count];
+				tlc.CopyTo(tls, 0);
 			}
 
 			return base.EditValue (context, provider, value);
