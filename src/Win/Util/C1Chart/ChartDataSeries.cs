@@ -832,12 +832,9 @@ namespace C1.Win.C1Chart
 				{
 					ChartDataSeriesCollection col = (ChartDataSeriesCollection)value;
 					m_chart = col.ChartData.ParentChart;
-					if(col.Count > 0)
-					{
-						_series = new ChartDataSeries[col.Count];
-						for(int i=0; i < col.Count; i++)
-							_series[i] = col[i];
-					}
+					_series = new ChartDataSeries[col.Count];
+					for(int i=0; i < col.Count; i++)
+						_series[i] = col[i];
 				}
 				return base.EditValue (context, provider, value);
 			}
