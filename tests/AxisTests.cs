@@ -280,6 +280,18 @@ namespace C1.Win.C1Chart.Tests
 				Assert.InRange(ax.UnitMajor, 28, 31);
 				Assert.True(Plot(chart).Left > left);
 			}
+			// seconds shown in tenths: the ends are rounded to a tenth, the step is seconds, not a minute
+			double sec = 1.0 / 86400;
+			using (var chart = MakeChart(new double[] { jan + 0.25 * sec, jan + 20 * sec, jan + 38.75 * sec }, new double[] { 10, 40, 20 }))
+			{
+				Axis ax = chart.ChartArea.AxisX;
+				ax.AnnoFormat = E(ax.AnnoFormat, "DateManual");
+				ax.AnnoFormatString = "ss.f";
+				Draw(chart, "seconds").Dispose();
+				Assert.InRange((ax.Min - jan) / sec, 0, 0.25);
+				Assert.InRange((ax.Max - jan) / sec, 38.75, 39);
+				Assert.InRange(ax.UnitMajor / sec, 1, 30);
+			}
 		}
 	}
 }

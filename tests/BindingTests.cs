@@ -89,12 +89,14 @@ namespace C1.Win.C1Chart.Tests
 			}
 		}
 
-		// A missing cell is a hole in the series; setting another data source clears the bound fields.
+		// A missing cell is a hole in the series, a missing label an empty one; setting another data source
+		// clears the bound fields.
 		[Fact]
 		public void NullCellIsAHoleAndANewSourceUnbindsTheSeries()
 		{
 			DataTable table = MakeTable();
 			table.Rows[1]["Sold"] = DBNull.Value;
+			table.Rows[2]["Fruit"] = DBNull.Value;
 			using (var form = new Form())
 			{
 				var chart = new C1Chart();
@@ -104,6 +106,9 @@ namespace C1.Win.C1Chart.Tests
 				chart.DataSource = table;
 				series.Y.DataField = "Sold";
 				Assert.Equal(new double[] { 3, data.Hole, 4 }, Values(series.Y));
+				series.X.DataField = "Fruit";
+				Assert.Equal(new double[] { 0, 1, 2 }, Values(series.X));
+				Assert.Equal("pears", chart.ChartArea.AxisX.ValueLabels[1].Text);
 
 				chart.DataSource = MakeTable();
 				Assert.Equal("", series.Y.DataField);

@@ -115,12 +115,14 @@ namespace C1.Win.C1Chart.Tests
 			using (C1Chart chart = MakeChart())
 			using (var loaded = new C1Chart())
 			{
+				chart.ChartGroups[1].Gantt.ShowSymbols = true;
 				string xml = chart.SaveChartToString(true);
 				Assert.Contains("<TrendLine>", xml);
 				Assert.Contains("<CodeText>x*x/3</CodeText>", xml);
 				loaded.Size = chart.Size;
 				loaded.LoadChartFromString(xml);
 				Assert.Equal(Canonical(xml), Canonical(loaded.SaveChartToString(true)));
+				Assert.True(loaded.ChartGroups[1].Gantt.ShowSymbols);
 
 				Bitmap before = Draw(chart), after = Draw(loaded);
 				for (int x = 0; x < before.Width; x++)

@@ -76,6 +76,24 @@ namespace C1.Win.C1Chart.Tests
 			}
 		}
 
+		// A value set point by point in a dimension that holds no data yet starts its array: Y1 of a HiLo
+		// series, and a point of a series that has Y values only.
+		[Fact]
+		public void ValueSetInADimensionWithoutDataStartsIt()
+		{
+			using (var chart = new C1Chart())
+			{
+				chart.ChartGroups[0].ChartType = Chart2DTypeEnum.HiLo;
+				ChartDataSeries s = chart.ChartGroups[0].ChartData.SeriesList.AddNewSeries();
+				s.Y.CopyDataIn(new double[] { 5, 6, 7 });
+				s.Y1[1] = 2.0;
+				Assert.Equal(2.0, (double)s.Y1[1]);
+				s.PointData[2] = new PointF(4, 9);
+				Assert.Equal(new PointF(4, 9), (PointF)s.PointData[2]);
+				Assert.Equal(9.0, (double)s.Y[2]);
+			}
+		}
+
 		// A hole (ChartData.Hole) breaks the line; ExcludeHoles joins across it; Hide draws nothing.
 		// The line runs high in the plot, clear of the evaluation notice in the middle of the control.
 		[Theory]

@@ -186,11 +186,12 @@ namespace C1.Win.C1Chart.Tests
 			}
 		}
 
-		// The legend text: the short name of each type and the formula with its coefficients.
+		// The legend text: the short name of each type and the formula with its coefficients, also after another keyword.
 		[Theory]
 		[InlineData(TrendLineTypeEnum.Maximum, "{#SHORTTRENDTYPE}.({#DSLABEL})", "Max.(series 0)")]
 		[InlineData(TrendLineTypeEnum.MovingAverage, "{#SHORTTRENDTYPE}.({#DSLABEL})", "MovAvg.(series 0)")]
 		[InlineData(TrendLineTypeEnum.Polynom, "y = {#FORMULA:0.##}", "y = 1 - 2*x + 0.5*x^2")]
+		[InlineData(TrendLineTypeEnum.Polynom, "{#DSLABEL}: y = {#FORMULA:0.##}", "series 0: y = 1 - 2*x + 0.5*x^2")]
 		public void LegendTextNamesTheTrend(TrendLineTypeEnum type, string text, string expected)
 		{
 			using (var chart = new C1Chart())

@@ -335,6 +335,7 @@ namespace C1.Win.C1Chart.Tests
 			chart.wizard = new ChartWizard();
 			PropertyGrid grid;
 			using (Form host = DesignerTests.GridForm(s, out grid))
+			{
 				DesignerTests.EditInGrid(grid, property, delegate(Form f)
 				{
 					Assert.IsType<C1.Win.C1Chart.DataEditor.Chart2dDataEditor>(f);
@@ -350,11 +351,20 @@ namespace C1.Win.C1Chart.Tests
 					t.Rows.Add(r);
 					C<Button>(f, "buttonOK").PerformClick();
 				});
-			Assert.Equal(4, s.Length);
-			Assert.Equal(25.0, (double)s.Y[1]);
-			Assert.True(s.Y.IsHole(s.Y[2]));
-			Assert.Equal(yColumn > 0 ? 40.0 : 4.0, (double)s.Y[3]);
-			Assert.True(chart.wizard.changed);
+				Assert.Equal(4, s.Length);
+				Assert.Equal(25.0, (double)s.Y[1]);
+				Assert.True(s.Y.IsHole(s.Y[2]));
+				Assert.Equal(yColumn > 0 ? 40.0 : 4.0, (double)s.Y[3]);
+				Assert.True(chart.wizard.changed);
+
+				// a deleted row is gone when OK writes the arrays back
+				DesignerTests.EditInGrid(grid, property, delegate(Form f)
+				{
+					((DataTable)C<DataGrid>(f, "dataGrid1").DataSource).Rows[3].Delete();
+					C<Button>(f, "buttonOK").PerformClick();
+				});
+				Assert.Equal(3, s.Length);
+			}
 		}
 
 		// DataTypeEditor lists the data types a data array may take; the point array's type is fixed.
