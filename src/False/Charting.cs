@@ -717,8 +717,8 @@ namespace C1.Win.C1Chart
           if ( ccQ > 1 && !useStacked )
             barWidth /= ccQ * ( 1f - fGapf ) + fGapf;
 
-          bool xUsesBoldMarkers = axisX.UsesBoldMarkers;
-          bool yUsesBoldMarkers = axisY.UsesBoldMarkers;
+          bool xIsLogarithmic = axisX.IsLogarithmic;
+          bool yIsLogarithmic = axisY.IsLogarithmic;
 
           bool userReversedOrg = false;
           bool userReversedSeries3D = false;
@@ -865,7 +865,7 @@ namespace C1.Win.C1Chart
                   pts[1].X = AxisMath.Clamp( pts[1].X, axisX.Minimum, axisX.Maximum );
                   pts[1].Y = AxisMath.Clamp( pts[1].Y, axisY.Minimum, axisY.Maximum );
 
-                  if ( xUsesBoldMarkers || yUsesBoldMarkers )
+                  if ( xIsLogarithmic || yIsLogarithmic )
                     pts = MapPointsToAxes( pts, cData.Hole, axisX, axisY );
 
                   pts = mpi.TransformChartPointsCopy( pts );

@@ -169,8 +169,8 @@ namespace C1.Win.C1Chart {
         [RefreshProperties(RefreshProperties.Repaint)]
         [LocalizedDescription("Gets or sets whether the axis is logarithmic")]
         public bool IsLogarithmic {
-            get { return _axis.UsesBoldMarkers; }
-            set { _axis.UsesBoldMarkers = value; }
+            get { return _axis.IsLogarithmic; }
+            set { _axis.IsLogarithmic = value; }
         }
 
         [XmlAttribute, DefaultValue(false)]

@@ -92,8 +92,8 @@ namespace C1.Win.C1Chart
 
                     // enable 3d
                     bool bUse3D = RenderContext.view3D.HasDepthEffect && Group.Use3D;
-                    bool bIsXLogScale = ax.UsesBoldMarkers;
-                    bool bIsYLogScale = ay.UsesBoldMarkers;
+                    bool bIsXLogScale = ax.IsLogarithmic;
+                    bool bIsYLogScale = ay.IsLogarithmic;
                     bool bIsReverseSeries = false;
                     bool bReverseRender = false;
                     if (bUse3D)

@@ -1091,11 +1091,11 @@ namespace C1.Win.C1Chart
                         {
                             if (index == 0)
                             {
-                                chartData.GetFittedBounds(ref maxX, ref minX, ref maxY, ref minY, this.OwnerArea.AxisX.UsesBoldMarkers, this.OwnerArea.AxisY.UsesBoldMarkers);
+                                chartData.GetFittedBounds(ref maxX, ref minX, ref maxY, ref minY, this.OwnerArea.AxisX.IsLogarithmic, this.OwnerArea.AxisY.IsLogarithmic);
                             }
                             else
                             {
-                                chartData.GetFittedBounds(ref maxX, ref minX, ref maxY, ref minY, this.OwnerArea.AxisX.UsesBoldMarkers, this.OwnerArea.AxisY2.UsesBoldMarkers);
+                                chartData.GetFittedBounds(ref maxX, ref minX, ref maxY, ref minY, this.OwnerArea.AxisX.IsLogarithmic, this.OwnerArea.AxisY2.IsLogarithmic);
                             }
                         }
                         else
@@ -1900,7 +1900,7 @@ namespace C1.Win.C1Chart
             }
         }
 
-        public bool UsesBoldMarkers
+        public bool IsLogarithmic
         {
             get
             {
@@ -2958,7 +2958,7 @@ namespace C1.Win.C1Chart
                     break;
             }
             PointF origin = rect.Location;
-            if (this.UsesBoldMarkers && (text.IndexOf("**") >= 0))
+            if (this.IsLogarithmic && (text.IndexOf("**") >= 0))
             {
                 string plainText = text.Replace("**", "");
                 rect.Size = g.MeasureString(plainText, this.Style.Font, 10000);
@@ -3050,7 +3050,7 @@ namespace C1.Win.C1Chart
             GraphicsState state = g.Save();
             g.MultiplyTransform(data.Transform, MatrixOrder.Prepend);
             int markerIndex = -1;
-            if (this.UsesBoldMarkers)
+            if (this.IsLogarithmic)
             {
                 markerIndex = text.IndexOf("**");
             }
@@ -4415,7 +4415,7 @@ namespace C1.Win.C1Chart
 
         private void LayoutScrollBar(Graphics g, int x, int y, int width, int height)
         {
-            if (this.scrollBar.Visible && !this.UsesBoldMarkers)
+            if (this.scrollBar.Visible && !this.IsLogarithmic)
             {
                 this.scrollBar.OwnerChart = this.ChartControl;
                 this.scrollBar.Axis = this;

@@ -92,8 +92,8 @@ namespace C1.Win.C1Chart {
                 if( Math.Sign( axY.Minimum ) == Math.Sign( axY.Maximum ) )
                     valueForBase = axY.Minimum;
 
-                bool isLogX = axX.UsesBoldMarkers;
-                bool isLogY = axY.UsesBoldMarkers;
+                bool isLogX = axX.IsLogarithmic;
+                bool isLogY = axY.IsLogarithmic;
                 if( isLogY && valueForBase > 0 )
                     valueForBase = axY.ToLogScale( valueForBase );
 

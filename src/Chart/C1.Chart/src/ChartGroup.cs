@@ -614,11 +614,11 @@ namespace C1.Win.C1Chart
             CartesianPlotCache pc = _plotCache as CartesianPlotCache;
             if (pc != null)
             {
-                if (XDataCoord <= 0 && pc.AxisX != null && pc.AxisX.UsesBoldMarkers)
+                if (XDataCoord <= 0 && pc.AxisX != null && pc.AxisX.IsLogarithmic)
                 {
                     return false;
                 }
-                if (YDataCoord <= 0 && pc.AxisY != null && pc.AxisY.UsesBoldMarkers)
+                if (YDataCoord <= 0 && pc.AxisY != null && pc.AxisY.IsLogarithmic)
                 {
                     return false;
                 }

@@ -276,13 +276,13 @@ namespace C1.Win.C1Chart
 
 								if(!rec.IsEmpty) 
 								{
-									if (xAxis.UsesBoldMarkers) 
+									if (xAxis.IsLogarithmic) 
 									{
 										rec.Width = xAxis.ToLogScale(rec.Right);
 										rec.X = xAxis.ToLogScale(rec.X);
 										rec.Width -= rec.X;
 									}
-									if (yAxis.UsesBoldMarkers) 
+									if (yAxis.IsLogarithmic) 
 									{
 										rec.Height = yAxis.ToLogScale(rec.Bottom);
 										rec.Y = yAxis.ToLogScale(rec.Y);
@@ -385,7 +385,7 @@ namespace C1.Win.C1Chart
 		{
 			for (int idx = 0;  idx < src.Length; idx++)
 			{
-				if (xAxis.UsesBoldMarkers)
+				if (xAxis.IsLogarithmic)
 				{
                     if (!Group.ChartData.IsHole(src[idx].X) && src[idx].X > 0)
 					{
@@ -397,7 +397,7 @@ namespace C1.Win.C1Chart
 					}
 				}
 				
-				if (yAxis.UsesBoldMarkers)
+				if (yAxis.IsLogarithmic)
 				{
                     if (!Group.ChartData.IsHole(src[idx].Y) && src[idx].Y > 0)
 					{
@@ -415,7 +415,7 @@ namespace C1.Win.C1Chart
 
 		protected ChartPoint MapPointToAxes(ChartPoint src, double no_data, ChartAxis xAxis, ChartAxis yAxis)
 		{
-			if (xAxis.UsesBoldMarkers)
+			if (xAxis.IsLogarithmic)
 			{
                 if (!Group.ChartData.IsHole(src.X) && src.X > 0)
 				{
@@ -427,7 +427,7 @@ namespace C1.Win.C1Chart
 				}
 			}
 				
-			if (yAxis.UsesBoldMarkers)
+			if (yAxis.IsLogarithmic)
 			{
                 if (!Group.ChartData.IsHole(src.Y) && src.Y > 0)
 				{

@@ -484,7 +484,7 @@ namespace C1.Win.C1Chart
 		internal bool IsActive {
 			get {
 				if (m_bindable != null){
-					return m_visible && !m_bindable.UsesBoldMarkers && m_bindable.IsCartesian;
+					return m_visible && !m_bindable.IsLogarithmic && m_bindable.IsCartesian;
 				} 
 				return m_visible;
 			}

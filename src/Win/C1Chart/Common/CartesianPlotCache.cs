@@ -52,17 +52,17 @@ namespace C1.Win.C1Chart
 		{
 			this.xMin = this.Plot.ChartArea.AxisX.Minimum;
 			this.xMax = this.Plot.ChartArea.AxisX.Maximum;
-			this.XUsesLog = this.Plot.ChartArea.AxisX.UsesBoldMarkers;
+			this.XUsesLog = this.Plot.ChartArea.AxisX.IsLogarithmic;
 			if (this.Data.ChartGroup.Equals(this.Data.ParentChart.ChartGroups.Group1))
 			{
 				this.yMin = this.Plot.ChartArea.AxisY2.Minimum;
 				this.yMax = this.Plot.ChartArea.AxisY2.Maximum;
-				this.YUsesLog = this.Plot.ChartArea.AxisY2.UsesBoldMarkers;
+				this.YUsesLog = this.Plot.ChartArea.AxisY2.IsLogarithmic;
 				return;
 			}
 			this.yMin = this.Plot.ChartArea.AxisY.Minimum;
 			this.yMax = this.Plot.ChartArea.AxisY.Maximum;
-			this.YUsesLog = this.Plot.ChartArea.AxisY.UsesBoldMarkers;
+			this.YUsesLog = this.Plot.ChartArea.AxisY.IsLogarithmic;
 		}
 
 		internal bool IsWithinRange(double x, double y)

@@ -166,8 +166,8 @@ namespace C1.Win.C1Chart
 				else axisY = this.Plot.AxisY2;
 
 				//	Check for Axis change to Logarithmic, and change the values
-				bool IsXLog = axisX.UsesBoldMarkers;
-				bool IsYLog = axisY.UsesBoldMarkers;
+				bool IsXLog = axisX.IsLogarithmic;
+				bool IsYLog = axisY.IsLogarithmic;
 				double logX_dMaximum, logX_dMinimum;
 				if (IsXLog)
 				{

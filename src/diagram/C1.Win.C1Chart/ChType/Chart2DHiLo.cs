@@ -102,8 +102,8 @@ namespace C1.Win.C1Chart
 				RangePlotCache plotCache = new RangePlotCache(this.RenderContext, Group);
 				this.Group._plotCache = plotCache;
                     
-				bool IsXLog = axisX.UsesBoldMarkers;
-				bool IsYLog = axisY.UsesBoldMarkers;
+				bool IsXLog = axisX.IsLogarithmic;
+				bool IsYLog = axisY.IsLogarithmic;
                     
 				int i1 = 0;
 

@@ -378,7 +378,7 @@ namespace C1.Win.C1Chart
 				return;
 			ChartGroup cg = this.Group;
 			ChartAxis ay = cg.Equals(cg._chart.ChartGroups.Group1) ? plot.ChartArea.AxisY2 : plot.ChartArea.AxisY;
-			AddRanges(ref minx, ref miny, ref maxx, ref maxy, plot.ChartArea.AxisX.UsesBoldMarkers, ay.UsesBoldMarkers);
+			AddRanges(ref minx, ref miny, ref maxx, ref maxy, plot.ChartArea.AxisX.IsLogarithmic, ay.IsLogarithmic);
 		}
 
 		// A Y function whose range follows the X axis (AutoMin/AutoMax) gives no X range: it takes it from the axis.
