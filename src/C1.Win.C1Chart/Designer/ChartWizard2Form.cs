@@ -362,8 +362,8 @@
 				}
 			
 
-				lbChartTypes.awd = false;
-				lbSubTypes.awd = false;
+				lbChartTypes.AutoDraw = false;
+				lbSubTypes.AutoDraw = false;
 			
 				m_chart.isCustomized = _designMode;
 				cbDBSeriesLabels.Visible = false;

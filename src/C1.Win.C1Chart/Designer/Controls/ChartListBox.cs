@@ -16,7 +16,7 @@ namespace C1.Win.C1Chart.Designer
 		/// Auto draw: true (default) when the list box draws its items itself; false when its owner
 		/// draws them in the DrawItem event.
 		/// </summary>
-		internal bool awd = true;
+		internal bool AutoDraw = true;
 
 		/// <summary>
 		/// The images of the items, by item index; setting them makes one item an image.
@@ -40,7 +40,7 @@ namespace C1.Win.C1Chart.Designer
 
 		protected override void OnDrawItem(DrawItemEventArgs e)
 		{
-			if (awd && e.Index >= 0 && e.Index < Items.Count)
+			if (AutoDraw && e.Index >= 0 && e.Index < Items.Count)
 			{
 				e.DrawBackground();
 				Rectangle r = e.Bounds;
