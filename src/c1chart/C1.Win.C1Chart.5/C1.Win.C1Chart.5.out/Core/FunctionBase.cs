@@ -57,7 +57,7 @@ namespace C1.Win.C1Chart
 		internal bool autoMax = true;
 		// custom function object and compiled code used by GetY (and GetX)
 		internal ISimpleFunction customF = null;
-		internal object cc = null;
+		internal object compiledFunction = null;
 
 		private string label = "";
 		private bool visible = true;
@@ -173,7 +173,7 @@ namespace C1.Win.C1Chart
 		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public virtual bool CodeValid
 		{
-			get { return this.cc != null; }
+			get { return this.compiledFunction != null; }
 		}
 
 		/// <summary>

@@ -49,7 +49,7 @@ namespace C1.Win.C1Chart
 		{
 			get
 			{
-				return (this.compiledFunctionX != null && this.cc != null);
+				return (this.compiledFunctionX != null && this.compiledFunction != null);
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace C1.Win.C1Chart
 				if (value != this.codeText)
 				{
 					this.codeText = value;
-					this.cc = CreateFunction(this.codeText, "t", "Y: ");
+					this.compiledFunction = CreateFunction(this.codeText, "t", "Y: ");
 					NotifyChanges();
 				}
 			}
@@ -284,7 +284,7 @@ namespace C1.Win.C1Chart
 		/// the custom funtion Y in CalculateY event or CustomFunction property.</returns>
 		public double GetY(double t)
 		{
-			return CalcFunction(t, this.customF, this.cc, this.CalculateY);
+			return CalcFunction(t, this.customF, this.compiledFunction, this.CalculateY);
 		}
 
 		#endregion
@@ -378,7 +378,7 @@ namespace C1.Win.C1Chart
 		protected internal override void Recompile()
 		{
 			this.compiledFunctionX = CreateFunction(this.codeTextx, "t", "X: ");
-			this.cc = CreateFunction(this.codeText, "t", "Y: ");
+			this.compiledFunction = CreateFunction(this.codeText, "t", "Y: ");
 		}
 
 		#endregion

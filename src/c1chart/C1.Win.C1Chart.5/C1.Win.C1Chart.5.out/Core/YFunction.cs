@@ -97,7 +97,7 @@ namespace C1.Win.C1Chart
 				if (value != this.codeText)
 				{
 					this.codeText = value;
-					this.cc = CreateFunction(this.codeText, "x", "");
+					this.compiledFunction = CreateFunction(this.codeText, "x", "");
 					NotifyChanges();
 				}
 			}
@@ -299,7 +299,7 @@ namespace C1.Win.C1Chart
 		/// <returns>The Y value.</returns>
 		public double GetY(double x)
 		{
-            return CalcFunction(x, this.customF, this.cc, this.CalculateY);
+            return CalcFunction(x, this.customF, this.compiledFunction, this.CalculateY);
 		}
 
 		#endregion
@@ -410,7 +410,7 @@ namespace C1.Win.C1Chart
 		/// </summary>
 		protected internal override void Recompile()
 		{
-			this.cc = CreateFunction(this.codeText, "x", "");
+			this.compiledFunction = CreateFunction(this.codeText, "x", "");
 		}
 
 		private int DY(double prevx, double prevy, double xval,  double yval)
