@@ -200,7 +200,7 @@
 			private bool								initCTpages = false;
 
 		
-#if WIZARD_DATASOURCE_COPY // DataSource, PDWebDataSource and WebDataSource are built from FS4/ChartDesigner/ChartWizardForm3.cs
+#if WIZARD_DATASOURCE_COPY // DataSource, PDWebDataSource and WebDataSource are built from ChartWizard2Form.ChartTypes.cs
 			private object DataSource
 			{
 				get 
