@@ -751,15 +751,8 @@ namespace C1.Win.C1Chart
             {
                 PointStylesCollection psc = (PointStylesCollection)value;
                 m_chart = psc.Data.ParentChart;
-                if (psc.Count > 0)
-                {
-                    pstyles = new PointStyle[psc.Count];
-                    psc.CopyTo(pstyles, 0);
-                }
-                else
-                {
-                    pstyles = new PointStyle[0];
-                }
+                pstyles = new PointStyle[psc.Count];
+                psc.CopyTo(pstyles, 0);
             }
             return base.EditValue(context, provider, value);
         }
