@@ -123,6 +123,12 @@ namespace C1.Win.C1Chart.Tests
 				loaded.LoadChartFromString(xml);
 				Assert.Equal(Canonical(xml), Canonical(loaded.SaveChartToString(true)));
 				Assert.True(loaded.ChartGroups[1].Gantt.ShowSymbols);
+				// a type that the file names where the member is a plain object is not made
+				using (var typed = new C1Chart())
+				{
+					typed.LoadChartFromString(xml.Replace("<YFunction>", "<YFunction type=\"System.Text.StringBuilder\">"));
+					Assert.IsType<YFunction>(typed.ChartGroups[0].ChartData.FunctionsList[0]);
+				}
 
 				Bitmap before = Draw(chart), after = Draw(loaded);
 				for (int x = 0; x < before.Width; x++)

@@ -1011,7 +1011,7 @@ namespace C1.Win.C1ChartBase
 					if (type == null)
 					{
 						type = Type.GetType(reader.Value);
-						if (type != null && !IsAssignableTo(type, thistype))
+						if (type != null && (thistype == typeof(object) || !IsAssignableTo(type, thistype)))
 							type = null;
 					}
 				}
