@@ -62,7 +62,6 @@ namespace C1.Win.C1ChartBase
 			stream.Seek(0, System.IO.SeekOrigin.Begin);
 
 			Image image = Image.FromStream(stream);
-			stream.Close();
 
 			return image;
 		}
