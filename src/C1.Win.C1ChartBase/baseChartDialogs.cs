@@ -180,9 +180,9 @@ namespace C1.Win.C1ChartBase
 						g = Graphics.FromImage(metaMap);
 						drawObj(g, rr);
 						//	Cleanup
-						metaMap.Dispose();
 						g.Dispose();
 						g = null;
+						metaMap.Dispose();
 						strm.Flush();
 					}
 					catch (Exception ex)
